@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class DetachPart : BaseScript 
+{
+	#region Vars
+	public Spaceship m_Spaceship;
+	public int m_LifeToActivate = 20;
+	public float m_ForceDetach = 5f;
+	#endregion
+
+	private void Start()
+	{
+		if(BattleField.Instance.m_IsSurvivalMode)
+		{
+			m_LifeToActivate*=(int)Mathf.Pow(20f,BattleField.Instance.m_SurvivalLvl);
+		}
+	}
+
+	private void Update()
+	{
+		if(m_Spaceship.Life <= m_LifeToActivate)
+		{
+			Detach();
+			Destroy(this);
+		}
+	}
+
+	public void Detach()
+	{
+		SpaceshipPart spaing = GetComponent<SpaceshipPart>();
+		if(spaing == null || spaing.transform.childCount == 0)
+		{
+			return;
+		}
+		Transform tDetach = spaing.transform.GetChild(0);
+		tDetach.parent = transform.parent;
+		tDetach.gameObject.SetActive(true);
+
+		Vector2 vForceDetach = Mathf.Sign((transform.position-m_Spaceship.transform.position).x)*-transform.right*m_ForceDetach;
+		spaing.Detach(vForceDetach);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SaveBetweenLevels : MonoBehaviour 
+{
+
+	public string	m_LevelToLoad;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Renderer))]
+public class SortingLayer : MonoBehaviour
+{
+}

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TotEnemyKilledQuestData : Saver.QuestData
+{
+	public int m_TotalEnemyKilled;
+
+	public TotEnemyKilledQuestData(TotalEnemyKilledQuest q) : base(q)
+	{
+		this.m_TotalEnemyKilled = q.m_TotalEnemyKilled;
+	}
+
+	public override void LoadQuest(Quest q)
+	{
+		base.LoadQuest(q);
+		(q as TotalEnemyKilledQuest).m_TotalEnemyKilled = this.m_TotalEnemyKilled;
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TotUltimateQuestData : Saver.QuestData
+{
+	public int m_TotalUltimateLaunched;
+
+	public TotUltimateQuestData(TotalUltimateQuest q) : base(q)
+	{
+		this.m_TotalUltimateLaunched = q.m_TotalUltimateLaunched;
+	}
+
+	public override void LoadQuest(Quest q)
+	{
+		base.LoadQuest(q);
+		(q as TotalUltimateQuest).m_TotalUltimateLaunched = this.m_TotalUltimateLaunched;
+	}
+}
