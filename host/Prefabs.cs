@@ -1,0 +1,7 @@
+// Prefab builders: each makes the template of one Resources path that a job loads.
+static class Prefabs
+{
+    public static void Register()
+    {
+    }
+}

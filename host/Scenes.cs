@@ -1,0 +1,30 @@
+// Scene builders: each creates the objects a scene's scripts look up, with their inspector values.
+using UnityEngine;
+using UnityEngine.StandIn;
+
+static class Scenes
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("SplashScreen9Game", () =>
+        {
+            new GameObject("SplashScreen9Game").AddComponent<SplashScreen9Game>();
+        });
+        Engine.RegisterScene("SplashScreen", () =>
+        {
+            Camera();
+            new GameObject("SplashScreen").AddComponent<SplashScreen>();
+        });
+        Engine.RegisterScene("MainMenu", () => Camera());
+        Engine.RegisterScene("LoadingScreen", () => Camera());
+        Engine.RegisterScene("Game", () => Camera());
+        Engine.RegisterScene("Shop", () => Camera());
+    }
+
+    public static Camera Camera()
+    {
+        var go = new GameObject("Main Camera");
+        go.transform.position = new Vector3(0, 0, -10);
+        return go.AddComponent<Camera>();
+    }
+}

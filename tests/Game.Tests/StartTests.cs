@@ -1,0 +1,12 @@
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void FirstSceneGoesThroughSplashScreenToMainMenu()
+    {
+        using var run = new GameRun();
+        string output = run.Play();
+        Assert.Matches(@"scene: SplashScreen9Game \(at 0\.00 s\)\s+scene: SplashScreen \(at 2\.0\d s\)\s+scene: MainMenu", output);
+    }
+}
