@@ -18,7 +18,7 @@ public class ButtonBlocker : BaseScript
 	{
 		base.OnEventBegin(action);
 		if(!Inventory.Instance.enabled){ return; }
-		if(action.Action != ActionEvent.ACTION.BEGIN){ return; }
+		if(action.Action != InputManager.Action.MOUSE_LEFT){ return; }
 		
 		Vector3 p = Camera.main.WorldToScreenPoint((Vector3)action.Position);
 		p.y = Screen.height - p.y;
@@ -34,7 +34,7 @@ public class ButtonBlocker : BaseScript
     public override void OnEventUpdate(ActionEvent action)
     {
 		base.OnEventUpdate(action);
-		if(!m_IsButtonClicked || action.Action != ActionEvent.ACTION.BEGIN){ return; }
+		if(!m_IsButtonClicked || action.Action != InputManager.Action.MOUSE_LEFT){ return; }
 		
 		action.Invalidate();
     }
@@ -42,7 +42,7 @@ public class ButtonBlocker : BaseScript
     public override void OnEventEnd(ActionEvent action)
     {
 		base.OnEventEnd(action);
-		if(!m_IsButtonClicked || action.Action != ActionEvent.ACTION.BEGIN){ return; }		
+		if(!m_IsButtonClicked || action.Action != InputManager.Action.MOUSE_LEFT){ return; }		
 		action.Invalidate();
 		
 		m_IsButtonClicked = false;

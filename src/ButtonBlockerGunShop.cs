@@ -22,7 +22,7 @@ public class ButtonBlockerGunShop : BaseScript
 		if(!GunShop.Instance.enabled)
 			return;
 		
-		if(action.Action != ActionEvent.ActionType.T_TAP)
+		if(action.Action != InputManager.Action.MOUSE_LEFT)
 			return; //先处理单击事件
 			
 		//获得相机变换
@@ -46,7 +46,7 @@ public class ButtonBlockerGunShop : BaseScript
 		if(!m_IsButtonClicked)
 			return;
 			
-		if(action.Action != ActionEvent.ActionType.T_TAP)
+		if(action.Action != InputManager.Action.MOUSE_LEFT)
 			return;
 		
 		action.Invalidate();
@@ -57,7 +57,7 @@ public class ButtonBlockerGunShop : BaseScript
 		base.OnEventEnd (action);
 		if(!m_IsButtonClicked)
 			return;
-		if(action.Action != ActionEvent.ActionType.T_TAP)
+		if(action.Action != InputManager.Action.MOUSE_LEFT)
 			return;
 		
 		action.Invalidate();

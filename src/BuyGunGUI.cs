@@ -332,7 +332,7 @@ public class BuyGunGUI : BaseScript
 	public override void OnEventBegin(ActionEvent action)
 	{
 		base.OnEventBegin(action);
-		if (action.Action != ActionEvent.EventAction.HIT)
+		if (action.Action != InputManager.Action.MOUSE_LEFT)
 		{
 			return;
 		}
@@ -354,7 +354,7 @@ public class BuyGunGUI : BaseScript
 	{
 		base.OnEventUpdate (action);
 		
-		if (!m_IsDragging || action.Action != ActionEvent.EventAction.HIT)
+		if (!m_IsDragging || action.Action != InputManager.Action.MOUSE_LEFT)
 		{
 			return;
 		}
@@ -368,7 +368,7 @@ public class BuyGunGUI : BaseScript
 		base.OnEventEnd(action);
 		
 		
-		if (!m_IsDragging || action.Action != ActionEvent.EventAction.HIT)
+		if (!m_IsDragging || action.Action != InputManager.Action.MOUSE_LEFT)
 		{
 			return;
 		}

@@ -35,7 +35,7 @@ public class DistTimeQuest : Quest
     {
         get
         {
-            if (m_State != QuestState.COMPLETED)
+            if (m_State != State.Valindating)
             {
                 if ( CheckIsCompleted() || CheckIsFailed() )
                 {

@@ -40,7 +40,7 @@ public class DragAndDrop : BaseScript
   public override void OnEventBegin(ActionEvent action)
   {
     base.OnEventBegin(action);
-    if (!Warehouse.Instance.m_WarehouseActivated || action.Action != ActionEvent.ACTION.TOUCH)
+    if (!Warehouse.Instance.m_WarehouseActivated || action.Action != InputManager.Action.MOUSE_LEFT)
       return;
     Collider2D[] collider2DArray = Physics2D.OverlapPointAll((Vector2) action.Position, 1 << LayerMask.NameToLayer("Gun"));
     float num = float.MaxValue;

@@ -467,7 +467,7 @@ public class GunShop : BaseScript
 		base.OnEventBegin(action);
 		if(!enabled){ return; }
 		
-		if(action.Action != ActionEvent.ACTION.BEGIN){ return; }
+		if(action.Action != InputManager.Action.MOUSE_LEFT){ return; }
 
 		if(!collider2D.OverlapPoint(action.Position)){ return; }
 		
@@ -483,7 +483,7 @@ public class GunShop : BaseScript
 		base.OnEventUpdate(action);
 		if(!enabled){ return; }
 		
-		if(!m_IsDragInventory || action.Action != ActionEvent.ACTION.BEGIN){ return; }
+		if(!m_IsDragInventory || action.Action != InputManager.Action.MOUSE_LEFT){ return; }
 		
 		action.Invalidate();
 		Vector2 newPos = ((Vector2)action.Position-m_InitialPosDrag);
@@ -496,7 +496,7 @@ public class GunShop : BaseScript
 	{
 		base.OnEventEnd(action);
 		if(!enabled){ return; }
-		if(!m_IsDragInventory || action.Action != ActionEvent.ACTION.BEGIN){ return; }		
+		if(!m_IsDragInventory || action.Action != InputManager.Action.MOUSE_LEFT){ return; }		
 		action.Invalidate();
 		
 		m_IsDragInventory = false;

@@ -48,7 +48,7 @@ public class OpenArmoryButton : BaseScript
 	{
 		base.OnEventBegin( action );
 		
-		if ( action.Action != ActionEvent.EventAction.EVENT_TOUCH )
+		if ( action.Action != InputManager.Action.MOUSE_LEFT )
 			return;
 		
 		posMouse = action.Position;
@@ -66,7 +66,7 @@ public class OpenArmoryButton : BaseScript
 	{
 		base.OnEventEnd( action );
 		
-		if (action.Action != ActionEvent.EventAction.EVENT_TOUCH)
+		if (action.Action != InputManager.Action.MOUSE_LEFT)
 			return;
 		
 		if (!m_IsClickingButton)

@@ -260,7 +260,7 @@ public class PopupGUI : BaseScript
     {
         base.OnEventBegin(action);
         
-        if (action.Action == ActionEvent.eAction.TAP)
+        if (action.Action == InputManager.Action.MOUSE_LEFT)
         {
             m_IsClicked = true;
             action.Invalidate();
@@ -271,7 +271,7 @@ public class PopupGUI : BaseScript
     {
         base.OnEventUpdate(action);
         
-        if (action.Action == ActionEvent.eAction.TAP)
+        if (action.Action == InputManager.Action.MOUSE_LEFT)
         {
             if (m_IsClicked)
             {
@@ -284,7 +284,7 @@ public class PopupGUI : BaseScript
     {
         base.OnEventEnd(action);
         
-        if (action.Action == ActionEvent.eAction.TAP)
+        if (action.Action == InputManager.Action.MOUSE_LEFT)
         {
             if (m_IsClicked)
             {

@@ -101,7 +101,7 @@ public class QuestGUI : BaseScript
 
 	private void Update()
 	{
-		if (m_IsInGame && BattleField.Instance.CurrentState == BattleField.State.PLAYING)
+		if (m_IsInGame && BattleField.Instance.CurrentState == BattleField.State.NONE)
 			m_Quests.Disepear();
 
 		ComputeWindowPos();

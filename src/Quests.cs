@@ -428,7 +428,7 @@ public class Quest
 		if (m_IsCompleted)
 			return true;
 
-		if (BattleField.Instance.CurrentState == BattleField.State.MENU || !Player.Instance || m_State != State.Normal)
+		if (BattleField.Instance.CurrentState == BattleField.State.WAIT || !Player.Instance || m_State != State.Normal)
 			return false;
 
 		m_IsCompleted = CheckIsCompleted();

@@ -239,7 +239,7 @@ public class RateMeGUI : BaseScript
 	{
 		base.OnEventBegin (action);
 
-		if (action.Action == InputAction.Click)
+		if (action.Action == InputManager.Action.MOUSE_LEFT)
 		{
 			m_IsClicked = true;
 			action.Invalidate();
@@ -250,7 +250,7 @@ public class RateMeGUI : BaseScript
 	{
 		base.OnEventUpdate (action);
 
-		if (action.Action == InputAction.Click && m_IsClicked)
+		if (action.Action == InputManager.Action.MOUSE_LEFT && m_IsClicked)
 		{
 			action.Invalidate();
 		}
@@ -260,7 +260,7 @@ public class RateMeGUI : BaseScript
 	{
 		base.OnEventEnd (action);
 
-		if (action.Action == InputAction.Click && m_IsClicked)
+		if (action.Action == InputManager.Action.MOUSE_LEFT && m_IsClicked)
 		{
 			action.Invalidate();
 			m_IsClicked = false;

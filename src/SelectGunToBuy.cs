@@ -27,7 +27,7 @@ public class SelectGunToBuy : BaseScript
         {
             return;
         }
-        else if (action.Action != ActionEvent.eAction.DOWN)
+        else if (action.Action != InputManager.Action.MOUSE_LEFT)
         {
             return;
         }
@@ -67,7 +67,7 @@ public class SelectGunToBuy : BaseScript
         base.OnEventUpdate(action);
 
 
-        if (action.Action != ActionEvent.eAction.DOWN|| !m_IsSelecting)
+        if (action.Action != InputManager.Action.MOUSE_LEFT|| !m_IsSelecting)
         {
             return;
         }
@@ -79,7 +79,7 @@ public class SelectGunToBuy : BaseScript
         base.OnEventEnd(action);
 
 
-        if (action.Action != ActionEvent.eAction.DOWN || !m_IsSelecting)
+        if (action.Action != InputManager.Action.MOUSE_LEFT || !m_IsSelecting)
         {
             return;
         }

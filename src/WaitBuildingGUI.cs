@@ -448,7 +448,7 @@ public class WaitBuildingGUI : BaseScript
     {
         base.OnEventBegin(action);
 
-        if (action.Action == ActionEvent.EventAction.CLICK)
+        if (action.Action == InputManager.Action.MOUSE_LEFT)
         {
             m_IsClicked = true;
             action.Invalidate();
@@ -459,7 +459,7 @@ public class WaitBuildingGUI : BaseScript
     {
         base.OnEventUpdate(action);
 
-        if (action.Action == ActionEvent.EventAction.CLICK && m_IsClicked)
+        if (action.Action == InputManager.Action.MOUSE_LEFT && m_IsClicked)
         {
             action.Invalidate();
         }
@@ -469,7 +469,7 @@ public class WaitBuildingGUI : BaseScript
     {
         base.OnEventEnd(action);
 
-        if (action.Action == ActionEvent.EventAction.CLICK && m_IsClicked)
+        if (action.Action == InputManager.Action.MOUSE_LEFT && m_IsClicked)
         {
             action.Invalidate();
             m_IsClicked = false;

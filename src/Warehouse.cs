@@ -2,7 +2,7 @@
  * Runs the hangar screen between missions. Init sets a screen ratio factor, resets the pool,
  * shrinks the player ship and registers for input. It then loads GUI styles, places a 500x130
  * button area at the bottom, starts the tutorial arrow coroutine and preloads a missile. Activate
- * freezes guns and ships, and while it is in effect WORD input actions are cancelled. OnGUI draws
+ * freezes guns and ships, and while it is in effect touches are cancelled. OnGUI draws
  * Play and Menu buttons that slide in and out through Anim. Play runs Launch, which hides the
  * shop, lifts the ship and loads "Game"; tutorial progress is kept in PlayerPrefs keys.
  */
@@ -18,7 +18,7 @@ public class Warehouse : BaseScript
     public static Warehouse Instance;
     /// <summary>
     /// If already true when Init runs, Activate is called at once; it also decides whether the
-    /// three event handlers cancel WORD actions.
+    /// three event handlers cancel touches.
     /// </summary>
     public bool m_WarehouseActivated = false;
     Spaceship m_Spaceship;
@@ -224,13 +224,13 @@ public class Warehouse : BaseScript
     }
 
     /// <summary>
-    /// WORD actions are cancelled at begin, update and end, so no phase of one gets through while
+    /// Touches are cancelled at begin, update and end, so no phase of one gets through while
     /// the hangar is active.
     /// </summary>
     public override	void OnEventBegin(ActionEvent action)
     {
         base.OnEventBegin(action);
-        if (m_WarehouseActivated && action.Action == ActionEvent.EActionState.WORD)
+        if (m_WarehouseActivated && action.Action == InputManager.Action.MOUSE_LEFT)
         {
             action.Invalidate();
         }
@@ -239,7 +239,7 @@ public class Warehouse : BaseScript
     public override void OnEventUpdate(ActionEvent action)
     {
         base.OnEventUpdate(action);
-        if (m_WarehouseActivated && action.Action == ActionEvent.EActionState.WORD)
+        if (m_WarehouseActivated && action.Action == InputManager.Action.MOUSE_LEFT)
         {
             action.Invalidate();
         }
@@ -249,7 +249,7 @@ public class Warehouse : BaseScript
     {
         base.OnEventEnd(action);
 
-        if (m_WarehouseActivated && action.Action == ActionEvent.EActionState.WORD)
+        if (m_WarehouseActivated && action.Action == InputManager.Action.MOUSE_LEFT)
         {
             action.Invalidate();
         }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Anchor : MonoBehaviour
+{
+    public bool m_IsAvailable = true;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Area : MonoBehaviour
+{
+    public static Area Instance;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+}
