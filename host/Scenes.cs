@@ -6,8 +6,12 @@ static class Scenes
 {
     public static void Register()
     {
+        // The project's layer collision matrix: bullets pass through the ships of their own side.
+        Physics2D.IgnoreLayers(Build.Layer("AllyBullet"), Build.Layer("AllySpaceship"));
+        Physics2D.IgnoreLayers(Build.Layer("EnemyBullet"), Build.Layer("EnemySpaceship"));
         Engine.RegisterScene("SplashScreen9Game", () =>
         {
+            new GameObject("LoadLevel").AddComponent<LoadLevel>();
             new GameObject("SplashScreen9Game").AddComponent<SplashScreen9Game>();
         });
         Engine.RegisterScene("SplashScreen", () =>
