@@ -1,0 +1,9 @@
+/*
+ * A triangle of a constrained Delaunay triangulation; named by Triangulatable, no member is used.
+ */
+namespace FarseerPhysics.Common.Decomposition.CDT.Delaunay
+{
+    class DelaunayTriangle
+    {
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * The working state of a constrained Delaunay triangulation; named by Triangulatable, no member is
+ * used.
+ */
+namespace FarseerPhysics.Common.Decomposition.CDT
+{
+    class TriangulationContext
+    {
+    }
+}
