@@ -86,8 +86,10 @@ static class Program
 
     static string ButtonText(Button b)
     {
+        // A picture button is named by its picture.
         Text t = b.transform.GetComponentInChildren<Text>();
-        return t != null && !string.IsNullOrEmpty(t.text) ? t.text : b.gameObject.name;
+        Image image = b.GetComponent<Image>();
+        return t != null && !string.IsNullOrEmpty(t.text) ? t.text : image != null && image.sprite ? image.sprite.name : b.gameObject.name;
     }
 
     static bool Clickable(Button b)

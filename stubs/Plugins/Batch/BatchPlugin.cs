@@ -6,9 +6,9 @@ namespace Batch
 {
     public class BatchPlugin : MonoBehaviour
     {
-        public static readonly UnlockModule Unlock = new UnlockModule();
+        public readonly UnlockModule Unlock = new UnlockModule();
 
-        public static void StartPlugin(Config config)
+        public void StartPlugin(Config config)
         {
         }
     }
