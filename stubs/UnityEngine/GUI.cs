@@ -19,10 +19,10 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(text)) StandInShown.Add(text);
         }
 
-        // A button shows its text, or its style's name when it has no text; it returns true once for the pending click.
+        // A button shows its text without outer spaces, or its style's name when it has no text; it returns true once for the pending click.
         internal static bool Press(string text, GUIStyle style)
         {
-            string key = string.IsNullOrEmpty(text) && style != null ? style.m_Name : text;
+            string key = string.IsNullOrEmpty(text) && style != null ? style.m_Name : text?.Trim();
             if (string.IsNullOrEmpty(key)) return false;
             StandInShown.Add("[" + key + "]");
             if (key != StandInPendingClick) return false;
