@@ -3,5 +3,9 @@ static class Prefabs
 {
     public static void Register()
     {
+        MenuPrefabs.Register();
+        ShipPrefabs.Register();
+        BattlePrefabs.Register();
+        BossPrefabs.Register();
     }
 }

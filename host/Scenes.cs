@@ -19,10 +19,10 @@ static class Scenes
             Camera();
             new GameObject("SplashScreen").AddComponent<SplashScreen>();
         });
-        Engine.RegisterScene("MainMenu", () => Camera());
-        Engine.RegisterScene("LoadingScreen", () => Camera());
-        Engine.RegisterScene("Game", () => Camera());
-        Engine.RegisterScene("Shop", () => Camera());
+        Engine.RegisterScene("MainMenu", MenuScenes.MainMenu);
+        Engine.RegisterScene("LoadingScreen", MenuScenes.LoadingScreen);
+        Engine.RegisterScene("Game", GameScene.Build);
+        Engine.RegisterScene("Shop", ShopScene.Build);
     }
 
     public static Camera Camera()

@@ -32,7 +32,7 @@ public class BattleField : BaseScript
     State m_State;
     public State CurrentState { get { return m_State; } set { m_State = value; } }
 
-    public float[] m_StageDist = new float[] { 1000, 2000, 4000, 7000, 13000, 25000, 50000, 100000, 200000, 400000 };
+    public float[] m_StageDist = new float[] { 1000, 2000, 4000, 7000, 13000, 25000, 50000, 100000, 200000, 400000, 800000 };
     public int m_CurrentStage = 1;
 
     public GameObject m_WhiteScreen;
