@@ -24,7 +24,7 @@ namespace UnityEngine.StandIn
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, Func<GameObject>> s_PrefabBuilders = new Dictionary<string, Func<GameObject>>();
         static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static string s_PendingLevel;
         static float s_FixedTime;
         static bool s_WasTouching;
@@ -241,7 +241,7 @@ namespace UnityEngine.StandIn
         internal static object Send(MonoBehaviour mb, string message, object arg)
         {
             Type type = mb.GetType();
-            string key = type.FullName + ":" + message;
+            var key = (type, message);
             if (!s_Methods.TryGetValue(key, out MethodInfo method))
             {
                 for (Type t = type; t != null && method == null && t != typeof(MonoBehaviour); t = t.BaseType)
