@@ -27,7 +27,7 @@ static class BattlePrefabs
             GameObject go = Build.Sprite("GoldCrystal");
             go.AddComponent<Rigidbody2D>();
             go.AddComponent<CircleCollider2D>().radius = 0.3f;
-            go.AddComponent<Crystal>().m_Score = 10;
+            go.AddComponent<Crystal>();
             return go;
         });
         Engine.RegisterPrefab("Prefabs/Boosts/Aid", () => Boost<Aid>("Aid"));
@@ -97,14 +97,14 @@ static class BattlePrefabs
         });
     }
 
-    static GameObject Boost<T>(string name) where T : BaseBoost
+    internal static GameObject Boost<T>(string name) where T : BaseBoost
     {
         GameObject go = Build.Sprite(name);
         go.AddComponent<Rigidbody2D>();
         CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
         circle.radius = 0.5f;
         circle.isTrigger = true;
-        go.AddComponent<T>().m_Score = 50;
+        go.AddComponent<T>();
         return go;
     }
 
