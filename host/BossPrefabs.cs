@@ -173,7 +173,18 @@ static class BossPrefabs
         Engine.RegisterPrefab("Prefabs/Spaceships/Energyser", () => Falling<Energyser>(5, 5, 2).gameObject);
         Engine.RegisterPrefab("Prefabs/Spaceships/Droper_01", () => Falling<Spaceship>(5, 20, 2).gameObject);
         Engine.RegisterPrefab("Prefabs/Spaceships/Droper_02", () => Falling<Spaceship>(10, 40, 1.5f).gameObject);
-        Engine.RegisterPrefab("Prefabs/Spaceships/Speeder", () => Falling<Spaceship>(3, 15, 8).gameObject);
+        // The Speeder brings a column of speed boosts, close enough to chain them into a combo.
+        Engine.RegisterPrefab("Prefabs/Spaceships/Speeder", () =>
+        {
+            GameObject speeder = Build.Object("Speeder", null, 0, 12);
+            for (int i = 0; i < 3; i++)
+            {
+                Transform boost = BattlePrefabs.Boost<SpeedBoost>("SpeedBoost").transform;
+                boost.SetParent(speeder.transform, false);
+                boost.localPosition = new Vector3(0, 2 * i, 0);
+            }
+            return speeder;
+        });
 
         Engine.RegisterPrefab("Prefabs/ExplosionNuclear", () =>
         {

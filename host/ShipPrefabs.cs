@@ -10,8 +10,23 @@ static class ShipPrefabs
 
     public static void Register()
     {
-        foreach (string name in new[] { "Spaceship", "SoLSpaceship", "GoldSpaceship", "Player" })
+        foreach (string name in new[] { "Spaceship", "SoLSpaceship", "GoldSpaceship" })
             Engine.RegisterPrefab("Prefabs/Player/" + name, Ship);
+        // The ship that takes over for survival comes armed: it carries no saved guns.
+        Engine.RegisterPrefab("Prefabs/Player/Player", () =>
+        {
+            GameObject ship = Ship();
+            string[] guns = { "GatlingGun", "GatlingGun", "DoubleGun", "MissileGun", "MissileGun" };
+            for (int i = 0; i < guns.Length; i++)
+            {
+                Transform anchor = ship.transform.GetChild(i);
+                anchor.gameObject.SetActive(true);
+                anchor.GetComponent<Anchor>().m_IsAvailable = false;
+                Transform gun = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Guns/" + guns[i]))).transform;
+                gun.SetParent(anchor, false);
+            }
+            return ship;
+        });
 
         Gun<SimpleGun>("SimpleGun", "SimpleBullet", 2, -1);
         Gun<DoubleGun>("DoubleGun", "SimpleBullet", 2, -1, new Vector2(-0.15f, 0.2f), new Vector2(0.15f, 0.2f));

@@ -49,9 +49,10 @@ namespace UnityEngine.StandIn
         {
             if (s_Prefabs.TryGetValue(path, out GameObject prefab)) return prefab;
             if (!s_PrefabBuilders.TryGetValue(path, out Func<GameObject> build)) return null;
+            bool building = s_BuildingTemplate;
             s_BuildingTemplate = true;
             try { prefab = build(); }
-            finally { s_BuildingTemplate = false; }
+            finally { s_BuildingTemplate = building; }
             prefab.name = path.Substring(path.LastIndexOf('/') + 1);
             return s_Prefabs[path] = prefab;
         }
