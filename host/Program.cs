@@ -21,7 +21,7 @@ static class Program
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
             try { Execute(line.Trim()); }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) { Console.WriteLine("bad command: " + line); }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) { Console.WriteLine("bad command: " + line); }
         }
         Engine.Quit();
     }

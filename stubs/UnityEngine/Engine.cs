@@ -29,11 +29,8 @@ namespace UnityEngine.StandIn
         static float s_FixedTime;
         static bool s_WasTouching;
 
-        public static int FrameCount { get; private set; }
+        internal static int FrameCount { get; private set; }
         public static bool QuitRequested { get; private set; }
-
-        // Lines the start prints: scene switches and other engine news.
-        public static Action<string> Output = s => Console.WriteLine(s);
 
         public static IEnumerable<GameObject> Objects { get { return s_Objects.Where(g => g && g.activeInHierarchy); } }
 
@@ -63,7 +60,6 @@ namespace UnityEngine.StandIn
         public static void Frame()
         {
             FrameCount++;
-            Time.s_Unscaled = 1f / 60f;
             Time.realtimeSinceStartup += Time.s_Unscaled;
             Time.time += Time.deltaTime;
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
@@ -122,19 +118,17 @@ namespace UnityEngine.StandIn
 
         static void BuildScene(string name, bool notify)
         {
-            Application.isLoadingLevel = true;
             foreach (GameObject go in s_Objects.ToArray())
                 if (go && go.transform.parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
             s_DestroyQueue.RemoveAll(p => !p.Key);
             Application.loadedLevelName = name;
-            Output("scene: " + name + " (at " + Time.time.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " s)");
+            Console.WriteLine("scene: " + name + " (at " + Time.time.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + " s)");
             s_BuildingScene = true;
             try { s_Scenes[name](); }
             finally { s_BuildingScene = false; }
             foreach (MonoBehaviour mb in s_PendingAwake.ToArray())
                 if (mb && !mb.m_Awoken && mb.gameObject.activeInHierarchy) Awake(mb);
             s_PendingAwake.Clear();
-            Application.isLoadingLevel = false;
             if (notify)
                 foreach (MonoBehaviour mb in s_Behaviours.ToArray())
                     if (mb && mb.m_Awoken && mb.gameObject.activeInHierarchy) Send(mb, "OnLevelWasLoaded", s_SceneNames.IndexOf(name));
@@ -216,8 +210,8 @@ namespace UnityEngine.StandIn
                     StopCoroutines(mb, r => true);
                     if (mb.m_Enabled && mb.gameObject.activeInHierarchy) Send(mb, "OnDisable", null);
                     Send(mb, "OnDestroy", null);
-                    s_Behaviours.Remove(mb);
                 }
+                if (c is MonoBehaviour b) s_Behaviours.Remove(b);
                 c.gameObject.m_Components.Remove(c);
                 c.m_Destroyed = true;
             }
@@ -266,6 +260,11 @@ namespace UnityEngine.StandIn
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because " + owner.name + " is inactive.");
+                return null;
+            }
             string typeName = routine.GetType().Name;
             var c = new Coroutine
             {
@@ -310,8 +309,7 @@ namespace UnityEngine.StandIn
                 bool ready = endOfFrame
                     ? c.m_Wait is WaitForEndOfFrame
                     : !(c.m_Wait is WaitForEndOfFrame) && c.m_Frame < FrameCount
-                      && (!(c.m_Wait is WaitForSeconds) || Time.time >= c.m_ResumeTime)
-                      && (!(c.m_Wait is Coroutine inner) || inner.m_Done);
+                      && (!(c.m_Wait is WaitForSeconds) || Time.time >= c.m_ResumeTime);
                 if (ready) Step(c);
             }
             s_Coroutines.RemoveAll(c => c.m_Done);

@@ -16,9 +16,9 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, typeof(Transform), true) { }
+        public GameObject(string name) : this(name, typeof(Transform)) { }
 
-        internal GameObject(string name, Type transformType, bool activate)
+        internal GameObject(string name, Type transformType)
         {
             this.name = name;
             m_IsTemplate = Engine.s_BuildingTemplate;
@@ -49,8 +49,7 @@ namespace UnityEngine
             if (m_ActiveSelf == value) return;
             bool was = activeInHierarchy;
             m_ActiveSelf = value;
-            if (was && !activeInHierarchy) Engine.Deactivate(this);
-            else if (!was && activeInHierarchy) Engine.Activate(this);
+            Engine.ActiveChanged(this, was);
         }
 
         public T GetComponent<T>() where T : class
@@ -147,7 +146,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
+        internal bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

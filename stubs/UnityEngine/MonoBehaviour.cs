@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.m_Routine == routine); }
 
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
         public static void print(object message) { Debug.Log(message); }
     }
 

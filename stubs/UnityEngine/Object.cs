@@ -92,7 +92,6 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(source, null, map);
             clone.name = source.name + "(Clone)";
-            clone.transform.localScale = source.transform.localScale;
             clone.transform.position = source.transform.position;
             clone.transform.rotation = source.transform.rotation;
             foreach (var pair in map)
@@ -103,7 +102,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name, source.transform.GetType(), false);
+            var go = new GameObject(source.name, source.transform.GetType());
             go.m_ActiveSelf = source.m_ActiveSelf;
             go.layer = source.layer;
             map[source] = go;

@@ -326,6 +326,13 @@ namespace UnityEngine
                         b.gameObject.SendToScripts("OnCollisionEnter2D", new Collision2D(a, sa.body));
                     }
                 }
+            // A side switched off by a callback loses its contacts at once, so it meets anew when it comes back.
+            foreach (var pair in new List<KeyValuePair<long, Contact>>(s_Contacts))
+                if (!pair.Value.a.Live || !pair.Value.b.Live)
+                {
+                    s_Contacts.Remove(pair.Key);
+                    before[pair.Key] = pair.Value;
+                }
             foreach (var pair in before)
             {
                 if (!pair.Value.trigger || s_Contacts.ContainsKey(pair.Key)) continue;

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_Unscaled = 1f / 60f;
+        internal const float s_Unscaled = 1f / 60f;
         internal static bool s_InFixedStep;
 
         public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : s_Unscaled * timeScale; } }
@@ -20,12 +20,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
     }
 
-    public enum SystemLanguage { English, French, German, Spanish, Italian, Portuguese, Russian, Japanese, Chinese, Korean, Unknown }
+    public enum SystemLanguage { English }
 
     public static class Application
     {
         public static bool isEditor { get { return false; } }
-        public static bool isLoadingLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
@@ -124,14 +123,11 @@ namespace UnityEngine
         static Object Load(string path, Type type)
         {
             if (path == null) return null;
-            if (type == typeof(GameObject) || type == typeof(Object))
+            if (type == typeof(GameObject))
             {
                 GameObject prefab = Engine.Prefab(path);
-                if (prefab != null || type == typeof(GameObject))
-                {
-                    if (prefab == null) Debug.LogWarning("No prefab at " + path);
-                    return prefab;
-                }
+                if (prefab == null) Debug.LogWarning("No prefab at " + path);
+                return prefab;
             }
             string key = type.Name + ":" + path;
             if (s_Assets.TryGetValue(key, out Object asset)) return asset;
@@ -155,7 +151,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, K = 107, L = 108, P = 112 }
+    public enum KeyCode { Escape = 27, Space = 32, K = 107, L = 108, P = 112 }
 
     public struct Touch
     {

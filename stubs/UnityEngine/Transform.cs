@@ -30,7 +30,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
+        internal Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }

@@ -16,7 +16,12 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            foreach (UnityAction call in m_Calls.ToArray()) call();
+            // Like Unity, a listener's exception is logged and the others still run.
+            foreach (UnityAction call in m_Calls.ToArray())
+            {
+                try { call(); }
+                catch (System.Exception e) { Debug.LogError(e); }
+            }
         }
     }
 }
@@ -38,7 +43,7 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public virtual string text { get; set; } = "";
+        public string text { get; set; } = "";
     }
 
     public class Image : Graphic
