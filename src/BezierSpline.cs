@@ -25,7 +25,8 @@ public class BezierSpline : MonoBehaviour
     {
         int i = CurveStart(ref t);
         float u = 1f - t;
-        Vector3 derivative = 3f * u * u * (m_Points[i + 1] - m_Points[i]) + 6f * u * t * (m_Points[i + 2] - m_Points[i + 1]) + 3f * t * t * (m_Points[i + 3] - m_Points[i + 2]);
+        // Over the whole spline, each curve takes 1/curveCount of t.
+        Vector3 derivative = (3f * u * u * (m_Points[i + 1] - m_Points[i]) + 6f * u * t * (m_Points[i + 2] - m_Points[i + 1]) + 3f * t * t * (m_Points[i + 3] - m_Points[i + 2])) * ((m_Points.Length - 1) / 3);
         return transform.TransformPoint(derivative) - transform.position;
     }
 
