@@ -29,10 +29,10 @@ public class Spaceship : BaseScript
     public bool m_IsShaking = false;
     protected bool m_IsHitHappening = false;
 
-    public float LifeBonusPercent = 1;
     public float SpeedBonusPercent = 1;
     public float MoveBonusPercent = 1;
     public float RegenEnergyBonusPercent = 1;
+    private float m_LifeBonusPercent = 1;
     private float m_SpeedAttackBonusPercent = 1;
     private float m_DamageBonusPercent = 1;
 
@@ -43,6 +43,17 @@ public class Spaceship : BaseScript
     {
         get { return m_Life; }
         set { m_Life = value; }
+    }
+
+    // A life bonus raises the life the ship has as well as its maximum.
+    public float LifeBonusPercent
+    {
+        get { return m_LifeBonusPercent; }
+        set
+        {
+            m_Life += (value - m_LifeBonusPercent) * m_MaxLife;
+            m_LifeBonusPercent = value;
+        }
     }
 
     public float Energy
