@@ -38,12 +38,12 @@ public abstract class UpgradeTree
 
     public override string ToString()
     {
-        string text = Name;
+        string text = "";
         for (int i = 0; i < UpgradesInfos.Length; ++i)
         {
-            text += "\n" + (i + 1) + ": " + UpgradesInfos[i];
+            text += (i + 1) + ": " + UpgradesInfos[i] + "\n";
         }
-        return text;
+        return text.TrimEnd();
     }
 
     public int UpgradeCount()
