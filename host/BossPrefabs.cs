@@ -136,16 +136,7 @@ static class BossPrefabs
         // Boss_08's escorts fire these: they fly to one point and fuse there into a big red light bullet.
         Engine.RegisterPrefab("Prefabs/Bullets/LightBulletToFusion", () =>
         {
-            GameObject go = Build.Sprite("LightBulletToFusion");
-            go.AddComponent<ParticleSystem>();
-            go.AddComponent<Rigidbody2D>();
-            CircleCollider2D circle = go.AddComponent<CircleCollider2D>();
-            circle.isTrigger = true;
-            circle.radius = 0.3f;
-            go.AddComponent<LightBulletToFusion>().m_Speed = 300;
-            TrailArc trail = go.AddComponent<TrailArc>();
-            trail.material = new Material();
-            trail.colors = new Color[0];
+            GameObject go = ShipPrefabs.LightBullet<LightBulletToFusion>(Build.Sprite("LightBulletToFusion"));
             go.AddComponent<TweenColor>().enabled = false;
             return go;
         });

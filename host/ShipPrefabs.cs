@@ -44,8 +44,8 @@ static class ShipPrefabs
             Build.Object("Particles", missile.transform).AddComponent<ParticleSystem>();
             return missile;
         });
-        LightBullet("LightBullet");
-        LightBullet("RedLightBullet");
+        foreach (string name in new[] { "LightBullet", "RedLightBullet" })
+            Engine.RegisterPrefab("Prefabs/Bullets/" + name, () => LightBullet<LightBullet>(Build.Object(name)));
         Engine.RegisterPrefab("Prefabs/Bullets/Laser", () =>
         {
             // The beam finds its target by a ray; a collider would end it on the first touch.
@@ -155,20 +155,17 @@ static class ShipPrefabs
         return go;
     }
 
-    static void LightBullet(string name)
+    // A light bullet: particles, a small trigger and a trail.
+    internal static GameObject LightBullet<T>(GameObject go) where T : Bullet
     {
-        Engine.RegisterPrefab("Prefabs/Bullets/" + name, () =>
-        {
-            GameObject go = Build.Object(name);
-            go.AddComponent<ParticleSystem>();
-            go.AddComponent<Rigidbody2D>();
-            Trigger(go.AddComponent<CircleCollider2D>()).radius = 0.3f;
-            go.AddComponent<LightBullet>().m_Speed = 300;
-            TrailArc trail = go.AddComponent<TrailArc>();
-            trail.material = new Material();
-            trail.colors = new Color[0];
-            return go;
-        });
+        go.AddComponent<ParticleSystem>();
+        go.AddComponent<Rigidbody2D>();
+        Trigger(go.AddComponent<CircleCollider2D>()).radius = 0.3f;
+        go.AddComponent<T>().m_Speed = 300;
+        TrailArc trail = go.AddComponent<TrailArc>();
+        trail.material = new Material();
+        trail.colors = new Color[0];
+        return go;
     }
 
     static GameObject Label<T>() where T : Component
