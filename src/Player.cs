@@ -152,6 +152,7 @@ public class Player : BaseScript, IEventListener
 			StatsEndGame stat = Camera.main.gameObject.AddComponent<StatsEndGame>();
 			stat.m_Dist = (int)BattleField.Instance.m_CurrentDist;
 			stat.m_NbGoldCrystal = m_GoldCrystal;
+			stat.m_Score = m_Score;
 			stat.enabled = false;
 			Camera.main.GetComponent<StatsEndGame>().enabled = true;
 			BattleField.Instance.CurrentState = BattleField.State.NONE;

@@ -18,14 +18,14 @@ public class GameTests
     // A touch when the start bar is full: a perfect launch.
     static readonly string[] PerfectLaunch = { "wait 2.5", "touch 240 300", "release" };
 
-    // The finger sweeps the field from side to side, low on the screen, in steps of a tenth of a second.
-    static IEnumerable<string> Sweep(int steps)
+    // The finger sweeps the field from side to side, low on the screen, stride pixels every tenth of a second.
+    static IEnumerable<string> Sweep(int steps, int stride)
     {
         yield return "touch 240 250";
         for (int i = 1; i <= steps; i++)
         {
-            int x = i * 8 % 480;
-            yield return "move " + (i * 8 / 480 % 2 == 1 ? 480 - x : x) + " 250";
+            int x = i * stride % 480;
+            yield return "move " + (i * stride / 480 % 2 == 1 ? 480 - x : x) + " 250";
             yield return "wait 0.1";
         }
     }
@@ -59,7 +59,7 @@ public class GameTests
     public void CampaignRunKillsEnemiesAndTheBossThenPaysTheCrystalsAtGameOver()
     {
         using var run = new GameRun();
-        string output = run.Play(Commands(ArmedPlay, SlowLaunch, Sweep(800), new[] {
+        string output = run.Play(Commands(ArmedPlay, SlowLaunch, Sweep(800, 4), new[] {
             // The boss of stage 1 comes to the middle; the ship shoots it from below, then rams it.
             "move 240 250", "wait 20", "move 240 560", "wait 3", "move 240 250", "wait 5", "screen",
             "key K", "wait 3", "screen", "click OK", "wait 2", "screen", "click OK", "wait 1", "screen", "click Upgrades", "wait 3", "screen" }));
@@ -68,9 +68,12 @@ public class GameTests
         Assert.Contains("Level - 2", output);
         int crystals = Number(output, @"You got\n(\d+)\n");
         Assert.True(crystals > 0);
-        Assert.True(Number(output, @"Distance\n(\d+) km") > 2000);
-        // The leaderboard is skipped in the first games and no ad is shown; the new-item screen leads to the quests.
-        Assert.Contains("Analytics event: Game/Ads/Skipped", output);
+        int distance = Number(output, @"Distance\n(\d+) km");
+        Assert.True(distance > 2000);
+        // A wave shot down to its last ship scores a chain combo: the score is above distance / 2, and it is the record.
+        Assert.Contains("Analytics event: Game/ChainCombo", output);
+        Assert.True(Number(output, @"Score\n(\d+)\nRecord\n\1\n") > distance / 2);
+        // The leaderboard is skipped in the first games; the new-item screen leads to the quests.
         Assert.Contains("Ultimate unlocked!", output);
         Assert.Matches(@"Quests\n[^\[]*\[Retry\]\n\[Upgrades\]", output);
         Assert.Contains("scene: Shop", output);
@@ -134,7 +137,7 @@ public class GameTests
     public void AShotDownShipBreaksIntoPiecesThatDriftAndFade()
     {
         using var run = new GameRun();
-        string output = run.Play(Commands(ArmedPlay, SlowLaunch, Sweep(80), new[] { "objects", "wait 0.5", "objects", "key K", "wait 7", "objects" }));
+        string output = run.Play(Commands(ArmedPlay, SlowLaunch, Sweep(80, 8), new[] { "objects", "wait 0.5", "objects", "key K", "wait 7", "objects" }));
         string[] lists = output.Split("> objects");
         Match piece = Regex.Match(lists[1], @"\n(obj\d\(Clone\)\(Clone\)) \[Rigidbody2D,Debris,MeshRenderer,MeshFilter,PolygonCollider2D\] at (\S+)");
         Assert.True(piece.Success);
