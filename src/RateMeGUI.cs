@@ -174,7 +174,7 @@ public class RateMeGUI : BaseScript
 
 		if (GUILayout.Button(m_RateText,m_GreenButtonStyle) && !m_ButtonLocker)
 		{
-			StartCoroutine (WaitSound());
+			LoadLevel.Instance.StartCoroutine (WaitSound());
 
 			m_ButtonLocker = true;
 			SoundManager.PlaySound("Sounds/click1",1.0f);

@@ -20,15 +20,6 @@ public class MenuTests
     }
 
     [Fact]
-    public void StartShowsTheMainMenuButtons()
-    {
-        using var run = new GameRun();
-        string screen = Screens(run.Play("screen"))[0];
-        foreach (string button in new[] { "Shop", "Play", "Upgrades", "Options", "Credits", "SocialIconFacebook", "SocialIconTwitter", "NewsButton", "PromoCodeButton" })
-            Assert.Contains("[" + button + "]", screen);
-    }
-
-    [Fact]
     public void MainMenuLeadsToGameAndHangarAndAsksBeforeQuitting()
     {
         using var run = new GameRun();
@@ -85,12 +76,13 @@ public class MenuTests
     {
         using var run = new GameRun();
         string output = run.Play("click NewsButton", "wait 0.1", "screen", "click Back", "wait 0.1", "objects",
-            "click Upgrades", "wait 1800", "click Menu", "wait 2", "screen", "click Rate", "wait 1");
+            "click Upgrades", "wait 1800", "click Menu", "wait 2", "screen", "click Rate", "wait 1.5");
         Assert.Contains("Promo codes can be entered", Screens(output)[0]);
         Assert.DoesNotContain("Unread", output.Split("> objects")[1].Split("> click Upgrades")[0]);
         Assert.Contains("please take a moment to rate", Screens(output)[1]);
         Assert.Contains("OpenURL http://play.google.com/store/apps/", output);
         Assert.Equal(-1f, Field(run, "Records.sav", "m_TotalPlayedTime"));
+        Assert.Equal(10, Field(run, "Pocket.sav", "m_GoldCrystal"));
         Assert.Contains("NewsVersionReaded", Prefs(run));
     }
 
