@@ -103,6 +103,11 @@ public abstract class UpgradeTree
         m_TimeStartUpgrade = start;
         m_IsUpgrading = true;
         s_UpgradingTrees.Add(this);
+        // Restored after its time has run out: done wherever the ship or the gun is loaded.
+        if (GetTimeLeftUpgrading() <= 0)
+        {
+            EndUpgrade();
+        }
     }
 
     public void EndUpgrade()

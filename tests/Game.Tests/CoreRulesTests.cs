@@ -147,6 +147,15 @@ public class CoreRulesTests : IDisposable
         Assert.True(loaded.m_UpgradeTrees[0].IsUpgrading);
         Assert.Equal(speed.TimeStartUpgrade, loaded.m_UpgradeTrees[0].TimeStartUpgrade);
         Assert.False(loaded.m_UpgradeTrees[1].IsUpgrading);
+
+        // Restored after its time has run out (level 2 takes 60 s), the upgrade is done at the load, with no hangar to end it.
+        Saver.GunData data = Saver.GunData.GetGunData(loaded);
+        var starts = (List<DateTime>)typeof(Saver.GunData).GetField("m_TimeStartUpgrading", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(data);
+        starts[0] = DateTime.Now.AddSeconds(-61);
+        Gun restored = Saver.GunData.GetGunFromData(data);
+        Assert.False(restored.m_UpgradeTrees[0].IsUpgrading);
+        Assert.Equal(3, restored.m_UpgradeTrees[0].CurrentUpgrade());
+        Assert.Equal(3f, restored.m_AttackSpeed);
     }
 
     [Fact]
