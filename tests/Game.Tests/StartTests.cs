@@ -6,7 +6,9 @@ public class StartTests
     public void FirstSceneGoesThroughSplashScreenToMainMenu()
     {
         using var run = new GameRun();
-        string output = run.Play();
+        string output = run.Play("screen");
         Assert.Matches(@"scene: SplashScreen9Game \(at 0\.00 s\)\s+scene: SplashScreen \(at 2\.0\d s\)\s+scene: MainMenu", output);
+        foreach (string button in new[] { "Shop", "Play", "Upgrades", "Options", "Credits", "SocialIconFacebook", "SocialIconTwitter", "NewsButton", "PromoCodeButton" })
+            Assert.Contains("[" + button + "]", output.Substring(output.IndexOf("--- MainMenu ---")));
     }
 }
