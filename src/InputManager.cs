@@ -111,7 +111,7 @@ public class InputManager : MonoBehaviour {
 		foreach (List<IEventListener> listenerList in m_Listeners.Values) {
 			foreach (IEventListener listener in listenerList) {
 				listener.OnEvent(evt);
-				if (evt.IsReported)
+				if (evt.IsReported && !m_ReportedEvent.Contains(evt))
 				{
 					m_ReportedEvent.Add(evt);
 				}
@@ -252,7 +252,7 @@ public class InputManager : MonoBehaviour {
 			{
 				CrystalPocket.Gold += 10;
 			}
-			if (Input.GetKey(KeyCode.Space))
+			if (Input.GetKey(KeyCode.Space) && Player.Instance)
 			{
 				Player.Instance.MultiplierSpeed += 0.15f;
 			}

@@ -77,5 +77,8 @@ public class LaserGun : Gun
         {
             Pool.DestroyToPool(m_Lights[i]);
         }
+
+        m_Lasers.Clear();
+        m_Lights.Clear();
     }
 }

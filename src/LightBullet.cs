@@ -184,10 +184,20 @@ public class LightBullet : Bullet
 
         yield return new WaitForSeconds( 0.5f );
 
+        float emissionRate = 0;
         if (m_Particles)
+        {
+            emissionRate = m_Particles.emissionRate;
             m_Particles.emissionRate = 0;
+        }
 
         yield return new WaitForSeconds( 0.5f );
+
+        if (m_Particles)
+        {
+            m_Particles.emissionRate = emissionRate;
+            m_Particles.startSize = m_StartSize;
+        }
 
         if (m_IsDestroyToPool)
             Pool.DestroyToPool( gameObject );

@@ -30,7 +30,7 @@ public class MagnetBullet : Bullet
         if (m_Target != null)
         {
             Quaternion targetRotation = Quaternion.FromToRotation(Vector3.up, m_Target.position - transform.position);
-            float str = (m_MaxAnglePerSec * Time.fixedDeltaTime) / Mathf.Abs(targetRotation.eulerAngles.z - transform.rotation.eulerAngles.z);
+            float str = (m_MaxAnglePerSec * Time.fixedDeltaTime) / Quaternion.Angle(transform.rotation, targetRotation);
             
             Quaternion newRotation = Quaternion.Slerp ( transform.rotation, targetRotation, str);
 

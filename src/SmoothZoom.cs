@@ -10,6 +10,8 @@ public class SmoothZoom : BaseScript
 
     public bool m_IsRatio43Available = true;
 
+    float m_Velocity;
+
     void Awake()
     {
         m_CurrentZoom = m_StartZoom;
@@ -40,8 +42,7 @@ public class SmoothZoom : BaseScript
 
     private void UpdateCam ()
     {
-        float velocity = 0;
-        m_CurrentZoom = Mathf.SmoothDamp(m_CurrentZoom, m_TargetZoom, ref velocity, m_TimeZoom);
+        m_CurrentZoom = Mathf.SmoothDamp(m_CurrentZoom, m_TargetZoom, ref m_Velocity, m_TimeZoom);
         // Here 4/3 std ratio for ios device = 1.3333334
         float savatedRatio = 1.3333334f;
         float myRatio = (float)(Screen.height) / (float)(Screen.width);

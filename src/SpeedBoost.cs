@@ -66,7 +66,7 @@ public class SpeedBoost : BaseBoost
         Pool.Init(lp_combot);
 
         //Multiply score on Combot
-        m_Score *= (int)m_CombotBoost;
+        m_Score *= (int)m_CombotBoost + 1;
         OnBaseTriggerEnter();
 
         GoogleUniversalAnalytics.Instance.sendEventHit("Game", "SpeedBoost", "Combo", (int)m_CombotBoost);

@@ -79,6 +79,99 @@ public class CoreRulesTests : IDisposable
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<Crystal>());
     }
 
+    static Area BattleArea()
+    {
+        GameObject area = new GameObject("Area");
+        area.AddComponent<BoxCollider2D>().size = new Vector2(100, 100);
+        new GameObject("SoundManager").AddComponent<SoundManager>();
+        new GameObject("Main Camera").AddComponent<Camera>();
+        return area.AddComponent<Area>();
+    }
+
+    [Fact]
+    public void PooledLightBulletsAndLasersComeBackAsNew()
+    {
+        BattleArea();
+        Engine.RegisterPrefab("Tests/LightBullet", () =>
+        {
+            var go = new GameObject();
+            go.AddComponent<ParticleSystem>().startSize = 2;
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<LightBullet>().m_NbSubDivision = 4;
+            go.AddComponent<TrailArc>().material = new Material();
+            return go;
+        });
+        GameObject light = Pool.Load("Tests/LightBullet");
+        Pool.Init(light);
+        Engine.Frame();
+        light.GetComponent<LightBullet>().ManualEplosion();
+        for (int i = 0; i < 70; i++) Engine.Frame();
+        Assert.False(light.activeSelf);
+        Assert.Same(light, Pool.Load("Tests/LightBullet"));
+        Pool.Init(light);
+        Assert.Equal(2f, light.GetComponent<ParticleSystem>().startSize);
+        Assert.Equal(10f, light.GetComponent<ParticleSystem>().emissionRate);
+
+        // A laser gun that stops hands its lasers back once: a laser another gun takes from the pool stays with it.
+        Engine.RegisterPrefab("Prefabs/Bullets/Tests", () => { var go = new GameObject(); go.AddComponent<Rigidbody2D>(); go.AddComponent<Bullet>().m_IsLightEplosion = false; return go; });
+        Player.IsOptimized = true;
+        LaserGun[] guns = new LaserGun[2];
+        for (int i = 0; i < 2; i++)
+        {
+            guns[i] = new GameObject("LaserGun").AddComponent<LaserGun>();
+            guns[i].transform.parent = new GameObject("Ship").transform;
+            guns[i].m_PrefabBullet = "Tests";
+            guns[i].m_IsAllowToShoot = i == 0;
+        }
+        for (int i = 0; i < 31; i++) Engine.Frame();
+        GameObject laser = guns[0].m_Lasers.Single();
+        guns[0].StopShoot();
+        guns[1].StopShoot();
+        guns[1].m_IsAllowToShoot = true;
+        Engine.Frame();
+        Assert.Same(laser, guns[1].m_Lasers.Single());
+        guns[0].StopShoot();
+        Assert.True(laser.activeSelf);
+        Player.IsOptimized = false;
+    }
+
+    [Fact]
+    public void HomingZoomAndSpeedBoostGoByTheirRules()
+    {
+        BattleArea();
+        new GameObject("InputManager").AddComponent<InputManager>();
+
+        // A homing bullet at 10 degrees turns the short way, across 0, to a ship at -5.7 degrees.
+        Spaceship enemy = new GameObject("Enemy").AddComponent<Spaceship>();
+        enemy.transform.position = new Vector3(1, 10, 0);
+        GameObject magnet = new GameObject("MagnetBullet");
+        magnet.transform.rotation = Quaternion.Euler(0, 0, 10);
+        magnet.AddComponent<Rigidbody2D>();
+        magnet.AddComponent<MagnetBullet>().m_IsAllyBullet = true;
+        for (int i = 0; i < 60; i++) Engine.Frame();
+        Assert.True(Quaternion.Angle(magnet.transform.rotation, Quaternion.FromToRotation(Vector3.up, enemy.transform.position - magnet.transform.position)) < 1);
+
+        // The camera eases from zoom 2 to 1 in about its zoom time.
+        SmoothZoom zoom = Camera.main.gameObject.AddComponent<SmoothZoom>();
+        zoom.m_CurrentZoom = 2;
+        for (int i = 0; i < 120; i++) Engine.Frame();
+        Assert.True(zoom.m_CurrentZoom < 1.2f);
+
+        // A speed boost with no combo pays its score once (x1).
+        Engine.RegisterPrefab("Prefabs/GUI/Combo", () => { var go = new GameObject("Combo"); new GameObject("Number").AddComponent<SpriteRenderer>().transform.parent = go.transform; return go; });
+        GameObject player = new GameObject("Player");
+        player.AddComponent<Spaceship>();
+        player.AddComponent<Player>();
+        player.AddComponent<CircleCollider2D>();
+        GameObject boost = new GameObject("SpeedBoost");
+        boost.AddComponent<Rigidbody2D>();
+        boost.AddComponent<CircleCollider2D>().isTrigger = true;
+        boost.AddComponent<SpeedBoost>().m_Score = 100;
+        for (int i = 0; i < 3; i++) Engine.Frame();
+        Assert.False(boost);
+        Assert.Equal(100, Player.Instance.m_Score);
+    }
+
     [Fact]
     public void ConvexPartitionOfAConcavePolygonCoversItOnce()
     {
