@@ -685,12 +685,13 @@ public class BattleField : BaseScript
     List<Wave> m_WaveWaitingEnd = new List<Wave>();
 
     bool m_IsComing = true;
-    float m_DecalDist = Mathf.Max(Screen.height * 0.5f, 600);
+    float m_DecalDist;
     float m_PosX;
     int m_CurrentWave;
     float m_Time;
     private void InitGUI()
     {
+        m_DecalDist = Mathf.Max(Screen.height * 0.5f, 600);
         m_PosX = -m_DecalDist;
     }
 }

@@ -66,6 +66,7 @@ public class Boss_04 : BaseBoss
         if (m_audio)
         {
             m_audio.Stop();
+            Object.Destroy(m_audio.gameObject);
         }
     }
 

@@ -13,7 +13,8 @@ public class Laser : Bullet
     {
         m_LaserRenderer = GetComponent<SpriteRenderer>();
 
-        m_LaserImpact = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Impacts/LaserImpact")) as GameObject;
+        if (m_LaserImpact == null)
+            m_LaserImpact = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Impacts/LaserImpact")) as GameObject;
         m_LaserImpact.SetActive(false);
         m_LaserImpact.transform.parent = transform;
 

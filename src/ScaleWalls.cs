@@ -40,11 +40,11 @@ public class ScaleWalls : BaseScript {
 		tw.position = newPos;
 
 		newPos = lw.position;
-		newPos.x = -pos.x;	
+		newPos.x = pos.x;	
 		lw.position = newPos;
 
 		newPos = rw.position;
-		newPos.x = pos.x;
+		newPos.x = -pos.x;
 		rw.position = newPos;
 	}
 

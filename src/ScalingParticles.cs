@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pulses the particle start size between 75% and 125% of its initial value, easing one way for
+/// Pulses the particle start size by m_Variation (25% by default) around its initial value, easing one way for
 /// each m_IntervalVariation seconds and then reversing.
 /// </summary>
 public class ScalingParticles : MonoBehaviour {
@@ -19,9 +19,9 @@ public class ScalingParticles : MonoBehaviour {
 	void Start () {
 		m_Particles = GetComponent<ParticleSystem> ();
 		m_InitScale = m_Particles.startSize;
-		// With an initial size of 2, the range is 1.5 to 2.5.
-		m_LowScale = m_InitScale - m_InitScale * .25f;
-		m_BigScale = m_InitScale + m_InitScale * .25f;
+		// With an initial size of 2 and the default variation, the range is 1.5 to 2.5.
+		m_LowScale = m_InitScale - m_InitScale * m_Variation;
+		m_BigScale = m_InitScale + m_InitScale * m_Variation;
 	}
 	
 	// Update is called once per frame

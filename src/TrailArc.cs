@@ -61,6 +61,7 @@ public class TrailArc:BaseScript
 	{
 		base.Destroy ();
 		Destroy(trail);
+		Destroy(trailMaterial);
 	}
 
 	public class PointInfo
