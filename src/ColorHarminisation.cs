@@ -96,8 +96,11 @@ public class ColorHarminisation  {
 		float rand = UnityEngine.Random.Range(0f, 1.0f);
 		float lum = (color.r + color.g + color.b) / 3f;
 		// target is lum shifted randomly within ±rand; scaling every channel by target / lum keeps
-		// their proportions, and the result is not clamped.
+		// their proportions, and the result is not clamped. Black has no proportions to keep and
+		// gives the grey of the target.
 		float target = lum + 2 * (UnityEngine.Random.value) * rand - rand;
+		if (lum == 0f)
+			return new Color(target, target, target, 1);
 		float ratio = target / lum;
 		return new Color {r = color.r * ratio, g = color.g * ratio, b = color.b * ratio, a = 1};
 	}

@@ -107,6 +107,15 @@ public class CoreRulesTests : IDisposable
     }
 
     [Fact]
+    public void AColourDrawnFromBlackIsAGrey()
+    {
+        Color colour = ColorHarminisation.GetRandomColorFromColor(Color.black);
+        Assert.False(float.IsNaN(colour.r));
+        Assert.Equal(colour.r, colour.g);
+        Assert.Equal(colour.r, colour.b);
+    }
+
+    [Fact]
     public void UpgradeTakesItsPriceEndsAfterItsTimeAndSurvivesSaveAndLoad()
     {
         Engine.RegisterPrefab("Tests/SimpleGun", () => { var go = new GameObject(); go.AddComponent<SimpleGun>().m_IsAllyGun = true; return go; });
