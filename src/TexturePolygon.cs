@@ -103,14 +103,14 @@ public class TexturePolygon
 	public void GetTriangleList( Vector2 position, float rotation, out Vector2[] vertices, out Vector2[] uvs, out int[] indices, bool forceRebuild = false )
 	{
 		// Update cache
-		if( lastPosition != position || lastRotation != rotation || !forceRebuild )
+		if( lastPosition != position || lastRotation != rotation || forceRebuild )
 		{
 			// Create translation + rotation matrix from parameters
 			Matrix4x4 posRotMatrix = Matrix4x4.TRS( ( Vector3 )position, Quaternion.AngleAxis( rotation, new Vector3( 0, 0, 1 ) ), Vector3.one );
 
 			Vector2[ ] localPoints = new Vector2[ Count ];
 			for( int i = 0; i < Points.Count; i++ )
-				localPoints[ i ] = ( Vector2 )( posRotMatrix * ( Vector4 )Points[ i ] );
+				localPoints[ i ] = ( Vector2 )( posRotMatrix * new Vector4( Points[ i ].x, Points[ i ].y, 0, 1 ) );
 
 			cachedVertices.Clear( );
 			cachedUVs.Clear( );
@@ -123,9 +123,8 @@ public class TexturePolygon
 				cachedUVs.Add( UVs[ i ] );
 			}
 
-			// Each triangle is (0, i+1, i); for Count=4 the first two are (0,2,1) and (0,3,2), and
-			// the modulo wraps the final i+1 back to 0.
-			for( int i = 1; i < Count; i++ )
+			// Each triangle is (0, i+1, i); for Count=4 they are (0,2,1) and (0,3,2).
+			for( int i = 1; i < Count - 1; i++ )
 			{
 				cachedIndices.Add( 0 );
 				cachedIndices.Add( ( i + 1 ) % Count );

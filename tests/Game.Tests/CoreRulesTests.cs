@@ -107,6 +107,18 @@ public class CoreRulesTests : IDisposable
     }
 
     [Fact]
+    public void TexturePolygonMovesAndTurnsItsPointsAndRebuildsWhenForced()
+    {
+        var points = new List<Vector2> { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+        var polygon = new TexturePolygon(null, points);
+        polygon.GetTriangleList(new Vector2(2, 3), 90, out Vector2[] vertices, out Vector2[] uvs, out int[] indices);
+        Assert.True(vertices[2] == new Vector2(1, 4));
+        points[2] = new Vector2(2, 2);
+        polygon.GetTriangleList(new Vector2(2, 3), 90, out vertices, out uvs, out indices, true);
+        Assert.True(vertices[2] == new Vector2(0, 5));
+    }
+
+    [Fact]
     public void AColourDrawnFromBlackIsAGrey()
     {
         Color colour = ColorHarminisation.GetRandomColorFromColor(Color.black);
