@@ -138,7 +138,8 @@ namespace PolygonTools {
 		/// <summary>
 		/// Casts start→end to collect entry points and the hit colliders in order. It then casts
 		/// end→start and inserts each hit at the front, so exit points also run from start to end.
-		/// Each pair at index objectID is used as the cut line for that collider. thickness becomes
+		/// Each collider's entry point and its own exit point, found by its collider since one
+		/// collider may lie inside another, are used as its cut line. thickness becomes
 		/// SplitShape's gap size, and layerMask filters both casts.
 		/// </summary>
 		public static void Cut(Vector2 start, Vector2 end, float thickness, int layerMask) 
@@ -149,6 +150,7 @@ namespace PolygonTools {
 			// Raycast fom start to end
 			List<Vector2> pointA = new List<Vector2>();
 			List<Vector2> pointB = new List<Vector2>();
+			List<Collider2D> colsB = new List<Collider2D>();
 
 			RaycastHit2D[] hits = Physics2D.RaycastAll(start, (end-start).normalized, (end-start).magnitude , layerMask);
 			foreach(RaycastHit2D hit in hits)
@@ -161,6 +163,7 @@ namespace PolygonTools {
 			foreach(RaycastHit2D hit in hits)
 			{
 				pointB.Insert(0, hit.point);
+				colsB.Insert(0, hit.collider);
 			}
 			// rebuild cut line from A and B ensure the order
 			
@@ -172,9 +175,9 @@ namespace PolygonTools {
 			// Try to split each cut object
 			for(int objectID = 0 ; objectID < cols.Count ; objectID++)
 			{
-				if(cols[objectID].rigidbody2D.isKinematic)
+				if(cols[objectID].rigidbody2D == null || cols[objectID].rigidbody2D.isKinematic)
 				{
-					// We can't cut kinematic objects for the moment !
+					// We can't cut static or kinematic objects for the moment !
 					continue;
 				}
 				
@@ -222,7 +225,7 @@ namespace PolygonTools {
 				
 				// Start cuting
 				Vertices vertFirst, vertSecond;
-				CuttingTools.SplitShape(poly, pointA[objectID], pointB[objectID], thickness, out vertFirst, out vertSecond);
+				CuttingTools.SplitShape(poly, pointA[objectID], pointB[colsB.IndexOf(cols[objectID])], thickness, out vertFirst, out vertSecond);
 				
 				// Get initial area
 				float initialArea = new Vertices(poly.points).GetArea();
@@ -294,7 +297,8 @@ namespace PolygonTools {
 		/// Scans every Joint2D in the scene. For each hinge, slider, distance or spring joint whose
 		/// own or connected body is origin, it converts both anchors to world space. It picks the
 		/// first piece whose collider contains origin's anchor and adds an equivalent joint. If no
-		/// piece contains that point, no replacement is made.
+		/// piece contains that point, no replacement is made. A joint with no connected body is
+		/// anchored to the world, and its connected anchor stays in world space.
 		/// </summary>
 		static void CopyJointForSubPieces(GameObject origin, List<GameObject> pieces) {
 			
@@ -310,7 +314,7 @@ namespace PolygonTools {
 				if(joint is HingeJoint2D)
 				{
 					HingeJoint2D hj = joint as HingeJoint2D;
-					if(hj.gameObject != origin && hj.connectedBody.gameObject != origin)
+					if(hj.gameObject != origin && (hj.connectedBody == null || hj.connectedBody.gameObject != origin))
 					{
 						continue;
 					}
@@ -321,7 +325,7 @@ namespace PolygonTools {
 					Anchor = hj.anchor;
 					Anchor = rbodyA.transform.TransformPoint(Anchor);
 					ConnectedAnchor = hj.connectedAnchor;	
-					ConnectedAnchor = rbodyB.transform.TransformPoint(ConnectedAnchor);
+					ConnectedAnchor = rbodyB ? (Vector2)rbodyB.transform.TransformPoint(ConnectedAnchor) : ConnectedAnchor;
 					
 					// Find an object colliding with the anchor point
 					Vector2 pointCheckOverlap = (rbodyA.gameObject == origin) ? Anchor : ConnectedAnchor ;
@@ -334,15 +338,15 @@ namespace PolygonTools {
 							// origin was the connected body, the joint is added to the other body
 							// and points at the piece.
 							GameObject goA = (rbodyA.gameObject == origin) ? piece : rbodyA.gameObject ;
-							GameObject goB = (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
+							GameObject goB = !rbodyB ? null : (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
 							
 							HingeJoint2D HJ = goA.gameObject.AddComponent<HingeJoint2D>();
-							HJ.connectedBody = goB.rigidbody2D;
+							HJ.connectedBody = goB ? goB.rigidbody2D : null;
 							// Anchors were held in world space and are brought back into each new
 							// owner's local frame. Each piece copies origin's transform, so
 							// anchors on the piece's side come out unchanged.
 							HJ.anchor = HJ.transform.InverseTransformPoint(Anchor);
-							HJ.connectedAnchor = goB.transform.InverseTransformPoint(ConnectedAnchor);
+							HJ.connectedAnchor = goB ? (Vector2)goB.transform.InverseTransformPoint(ConnectedAnchor) : ConnectedAnchor;
 							HJ.motor = hj.motor;
 							HJ.limits = hj.limits;
 							HJ.useMotor = hj.useMotor;
@@ -360,7 +364,7 @@ namespace PolygonTools {
 					// Follows the same steps as the hinge case, and also carries over the slide
 					// angle.
 					SliderJoint2D sj = joint as SliderJoint2D;
-					if(sj.gameObject != origin && sj.connectedBody.gameObject != origin)
+					if(sj.gameObject != origin && (sj.connectedBody == null || sj.connectedBody.gameObject != origin))
 					{
 						continue;
 					}
@@ -371,7 +375,7 @@ namespace PolygonTools {
 					Anchor = sj.anchor;
 					Anchor = rbodyA.transform.TransformPoint(Anchor);
 					ConnectedAnchor = sj.connectedAnchor;	
-					ConnectedAnchor = rbodyB.transform.TransformPoint(ConnectedAnchor);
+					ConnectedAnchor = rbodyB ? (Vector2)rbodyB.transform.TransformPoint(ConnectedAnchor) : ConnectedAnchor;
 					
 					// Find an object colliding with the anchor point
 					Vector2 pointCheckOverlap = (rbodyA.gameObject == origin) ? Anchor : ConnectedAnchor ;
@@ -380,12 +384,12 @@ namespace PolygonTools {
 						if(piece.collider2D.OverlapPoint(pointCheckOverlap))
 						{
 							GameObject goA = (rbodyA.gameObject == origin) ? piece : rbodyA.gameObject ;
-							GameObject goB = (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
+							GameObject goB = !rbodyB ? null : (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
 							
 							SliderJoint2D SJ = goA.gameObject.AddComponent<SliderJoint2D>();
-							SJ.connectedBody = goB.rigidbody2D;
+							SJ.connectedBody = goB ? goB.rigidbody2D : null;
 							SJ.anchor = SJ.transform.InverseTransformPoint(Anchor);
-							SJ.connectedAnchor = goB.transform.InverseTransformPoint(ConnectedAnchor);
+							SJ.connectedAnchor = goB ? (Vector2)goB.transform.InverseTransformPoint(ConnectedAnchor) : ConnectedAnchor;
 							SJ.motor = sj.motor;
 							SJ.limits = sj.limits;
 							SJ.useMotor = sj.useMotor;
@@ -403,7 +407,7 @@ namespace PolygonTools {
 					// Follows the same steps, carrying over only distance and collideConnected
 					// besides the anchors.
 					DistanceJoint2D dj = joint as DistanceJoint2D;
-					if(dj.gameObject != origin && dj.connectedBody.gameObject != origin)
+					if(dj.gameObject != origin && (dj.connectedBody == null || dj.connectedBody.gameObject != origin))
 					{
 						continue;
 					}
@@ -414,7 +418,7 @@ namespace PolygonTools {
 					Anchor = dj.anchor;
 					Anchor = rbodyA.transform.TransformPoint(Anchor);
 					ConnectedAnchor = dj.connectedAnchor;	
-					ConnectedAnchor = rbodyB.transform.TransformPoint(ConnectedAnchor);
+					ConnectedAnchor = rbodyB ? (Vector2)rbodyB.transform.TransformPoint(ConnectedAnchor) : ConnectedAnchor;
 					
 					// Find an object colliding with the anchor point
 					Vector2 pointCheckOverlap = (rbodyA.gameObject == origin) ? Anchor : ConnectedAnchor ;
@@ -423,12 +427,12 @@ namespace PolygonTools {
 						if(piece.collider2D.OverlapPoint(pointCheckOverlap))
 						{
 							GameObject goA = (rbodyA.gameObject == origin) ? piece : rbodyA.gameObject ;
-							GameObject goB = (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
+							GameObject goB = !rbodyB ? null : (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
 							
 							DistanceJoint2D DJ = goA.gameObject.AddComponent<DistanceJoint2D>();
-							DJ.connectedBody = goB.rigidbody2D;
+							DJ.connectedBody = goB ? goB.rigidbody2D : null;
 							DJ.anchor = DJ.transform.InverseTransformPoint(Anchor);
-							DJ.connectedAnchor = goB.transform.InverseTransformPoint(ConnectedAnchor);
+							DJ.connectedAnchor = goB ? (Vector2)goB.transform.InverseTransformPoint(ConnectedAnchor) : ConnectedAnchor;
 							DJ.distance = dj.distance;
 							DJ.collideConnected = dj.collideConnected;
 							break;
@@ -442,7 +446,7 @@ namespace PolygonTools {
 					// Follows the same steps, carrying over distance, dampingRatio, frequency and
 					// collideConnected.
 					SpringJoint2D springJoint = joint as SpringJoint2D;
-					if(springJoint.gameObject != origin && springJoint.connectedBody.gameObject != origin)
+					if(springJoint.gameObject != origin && (springJoint.connectedBody == null || springJoint.connectedBody.gameObject != origin))
 					{
 						continue;
 					}
@@ -453,7 +457,7 @@ namespace PolygonTools {
 					Anchor = springJoint.anchor;
 					Anchor = rbodyA.transform.TransformPoint(Anchor);
 					ConnectedAnchor = springJoint.connectedAnchor;	
-					ConnectedAnchor = rbodyB.transform.TransformPoint(ConnectedAnchor);
+					ConnectedAnchor = rbodyB ? (Vector2)rbodyB.transform.TransformPoint(ConnectedAnchor) : ConnectedAnchor;
 					
 					// Find an object colliding with the anchor point
 					Vector2 pointCheckOverlap = (rbodyA.gameObject == origin) ? Anchor : ConnectedAnchor ;
@@ -462,12 +466,12 @@ namespace PolygonTools {
 						if(piece.collider2D.OverlapPoint(pointCheckOverlap))
 						{
 							GameObject goA = (rbodyA.gameObject == origin) ? piece : rbodyA.gameObject ;
-							GameObject goB = (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
+							GameObject goB = !rbodyB ? null : (rbodyB.gameObject == origin) ? piece : rbodyB.gameObject;
 							
 							SpringJoint2D SJ2 = goA.gameObject.AddComponent<SpringJoint2D>();
-							SJ2.connectedBody = goB.rigidbody2D;
+							SJ2.connectedBody = goB ? goB.rigidbody2D : null;
 							SJ2.anchor = SJ2.transform.InverseTransformPoint(Anchor);
-							SJ2.connectedAnchor = goB.transform.InverseTransformPoint(ConnectedAnchor);
+							SJ2.connectedAnchor = goB ? (Vector2)goB.transform.InverseTransformPoint(ConnectedAnchor) : ConnectedAnchor;
 							SJ2.collideConnected = springJoint.collideConnected;
 							SJ2.distance = springJoint.distance;
 							SJ2.dampingRatio = springJoint.dampingRatio;
@@ -483,7 +487,7 @@ namespace PolygonTools {
 
 				
 		/// <summary>
-		/// Builds a dynamic body from local-space vertices. It copies layer, scale, position,
+		/// Builds a dynamic body from local-space vertices. It copies layer, world scale, position,
 		/// rotation and parent from the original, so the local outline lands where that part of the
 		/// original was. Velocity, angular velocity and collision detection mode carry over as
 		/// well. MeshFromPolygonCollider takes its texture and material from the original's
@@ -499,7 +503,7 @@ namespace PolygonTools {
 			PolygonCollider2D col  = go.AddComponent<PolygonCollider2D>();
 			Rigidbody2D rb         = go.AddComponent<Rigidbody2D>();
 			go.layer = OriginCollider.gameObject.layer;
-			col.transform.localScale = OriginCollider.transform.localScale;
+			col.transform.localScale = OriginCollider.transform.lossyScale;
 			col.points = vertices.ToArray();
 			col.transform.position = OriginCollider.transform.position;
 			col.transform.rotation = OriginCollider.transform.rotation;

@@ -107,6 +107,36 @@ public class CoreRulesTests : IDisposable
     }
 
     [Fact]
+    public void CutSplitsEachBodyOnItsSegmentWhateverElseIsInTheScene()
+    {
+        // A static box, a box with a spring to the world and a small box inside it, a box under a parent of scale 2, a hinge to the world aside.
+        new GameObject("Static").AddComponent<BoxCollider2D>().transform.position = new Vector3(-6, 0, 0);
+        Box("Outer", 0, 4, null).AddComponent<SpringJoint2D>().anchor = Vector2.one;
+        Box("Inner", 0, 1, null);
+        Transform parent = new GameObject("Parent").transform;
+        Box("Child", 0, 1, parent);
+        parent.localScale = new Vector3(2, 2, 1);
+        parent.position = new Vector3(6, 0, 0);
+        Box("Hinged", -20, 1, null).AddComponent<HingeJoint2D>();
+
+        CuttingTools.Cut(new Vector2(-8, 0.2f), new Vector2(8, 0.2f), 0, 1);
+
+        Assert.Null(GameObject.Find("Outer_CuttedSecondGO").GetComponent<SpringJoint2D>().connectedBody);
+        Assert.Equal(1f, UnityEngine.Object.FindObjectsOfType<PolygonCollider2D>().Where(c => c.name.StartsWith("Inner_Cutted")).Sum(c => new Vertices(c.points).GetArea()), 3);
+        Assert.Equal(2f, GameObject.Find("Child_CuttedFirstGO").transform.lossyScale.x, 3);
+    }
+
+    static GameObject Box(string name, float x, float size, Transform parent)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent;
+        go.transform.position = new Vector3(x, 0, 0);
+        go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+        go.AddComponent<Rigidbody2D>();
+        return go;
+    }
+
+    [Fact]
     public void TexturePolygonMovesAndTurnsItsPointsAndRebuildsWhenForced()
     {
         var points = new List<Vector2> { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
