@@ -119,7 +119,9 @@ public class BreakableSprite : MonoBehaviour
             GameObject obj;
             // Cached branch: each saved template is cloned, activated and pushed along the
             // direction from the explosion point to its saved centroid. Destroyed templates are
-            // dropped, and i steps back so the next entry is not skipped.
+            // dropped with their centroids, and i steps back so the next entry is not skipped.
+            // The clones keep their templates' material, so the new one is not needed.
+            Destroy(mat);
             List<Vector2> centroids = m_BreakableCentroids[m_Spaceship.m_NameSpaceship];
             List<GameObject> objects = m_BreakableObjects[m_Spaceship.m_NameSpaceship];
             for (int i = 0; i < objects.Count; i++)
@@ -127,6 +129,7 @@ public class BreakableSprite : MonoBehaviour
                 if (objects[i] == null)
                 {
                     objects.RemoveAt(i);
+                    centroids.RemoveAt(i);
                     i--;
                     continue;
                 }
