@@ -172,8 +172,11 @@ public class Quests
     {
         GoogleUniversalAnalytics.Instance.sendEventHit("Quest", "Completed", q.m_Title, -1);
         m_ActivatedQuest[i] = GetNextQuestIndex();
-        m_Quests[m_ActivatedQuest[i]].m_State = Quest.State.WaitNextGame;
-        m_CompletedQuestCount++;
+        if (m_ActivatedQuest[i] >= 0)
+        {
+            m_Quests[m_ActivatedQuest[i]].m_State = Quest.State.WaitNextGame;
+            m_CompletedQuestCount++;
+        }
         GoogleUniversalAnalytics.Instance.sendEventHit("Quest", "CompletedNumber", "number", m_CompletedQuestCount);
     }
 

@@ -134,6 +134,22 @@ public class GameTests
     }
 
     [Fact]
+    public void TheLastQuestsCompleteWithNoQuestLeftToFollow()
+    {
+        using var run = new GameRun();
+        // Every quest done but the first three: speed and distance complete in play and leave their places empty.
+        var quests = new Saver.QuestsData { m_AtivatedQuest = new List<int> { 0, 1, 2 }, m_CompletedQuestCount = 53 };
+        for (int i = 0; i < 56; i++) quests.m_Quests.Add(new Saver.QuestData { m_IsCompleted = i > 2 });
+        using (var file = File.Create(Path.Combine(run.DataPath, "Quests.sav")))
+            new BinaryFormatter().Serialize(file, quests);
+        string output = run.Play(Commands(new[] { "click Play", "wait 0.5" }, PerfectLaunch, new[] { "wait 3", "key K", "wait 3",
+            "click OK", "wait 2", "click OK", "wait 1", "click Retry", "wait 1", "key Escape", "screen" }));
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(2, Regex.Matches(output, "scene: Game").Count);
+        Assert.Matches(@"56/56 Quests completed(.|\n)*Touch to launch\n0/30\n> quit", output);
+    }
+
+    [Fact]
     public void AShotDownShipBreaksIntoPiecesThatDriftAndFade()
     {
         using var run = new GameRun();
