@@ -738,7 +738,7 @@ public class TotalBoostQuest : Quest
 	public override void Update()
 	{
 		base.Update();
-		m_TotalBoostGained += GetBoost() - m_LastBoostGained;
+		m_TotalBoostGained += Mathf.Max(0, GetBoost() - m_LastBoostGained);
 		m_LastBoostGained = GetBoost();
 		m_TotalBoostGained = Mathf.Min(m_TotalBoostGained, m_BoostToGain);
 	}

@@ -159,6 +159,27 @@ public class CoreRulesTests : IDisposable
     }
 
     [Fact]
+    public void ATotalBoostQuestKeepsItsCountWhenSurvivalReplacesTheShip()
+    {
+        var quest = new TotalBoostQuest(5, 30, BaseBoost.BoostType.Speed);
+        Player first = NewPlayer();
+        first.m_SpeedBoost = 4;
+        quest.Update();
+        Player survival = NewPlayer(); // survival's new ship counts its speed boosts from zero
+        quest.Update();
+        survival.m_SpeedBoost = 1;
+        quest.Update();
+        Assert.Equal(5, quest.m_TotalBoostGained);
+    }
+
+    static Player NewPlayer()
+    {
+        GameObject ship = new GameObject("Player");
+        ship.AddComponent<Spaceship>();
+        return ship.AddComponent<Player>();
+    }
+
+    [Fact]
     public void PassingAStageDistanceUnlocksTheNextItemOnce()
     {
         new GameObject("BattleField").AddComponent<BattleField>();
