@@ -106,9 +106,9 @@ public class InGameQuestGUI : MonoBehaviour
             m_TextQ3.text = quest.InGameDescription;
         }
 
-        SetVisible((m_Quests.m_ActivatedQuest[0] >= 0),1);
-        SetVisible((m_Quests.m_ActivatedQuest[1] >= 0),2);
-        SetVisible((m_Quests.m_ActivatedQuest[2] >= 0),3);
+        SetVisible((m_Quests.m_ActivatedQuest.Count > 0 && m_Quests.m_ActivatedQuest[0] >= 0),1);
+        SetVisible((m_Quests.m_ActivatedQuest.Count > 1 && m_Quests.m_ActivatedQuest[1] >= 0),2);
+        SetVisible((m_Quests.m_ActivatedQuest.Count > 2 && m_Quests.m_ActivatedQuest[2] >= 0),3);
     }
 
     public void UpdateQuests()
