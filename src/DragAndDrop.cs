@@ -130,9 +130,9 @@ public class DragAndDrop : BaseScript
     {
       this.transform.parent = ((Component) this.m_BestAnchor).transform;
       this.GetComponent<Gun>().m_IsAllyGun = true;
+      ((Component) this.m_BestAnchor).GetComponent<Anchor>().m_IsAvailable = false;
       if (((Behaviour) Inventory.Instance).enabled)
       {
-        ((Component) this.m_BestAnchor).GetComponent<Anchor>().m_IsAvailable = false;
         Inventory.Instance.Guns.Remove(this.gameObject);
         this.StartCoroutine(this.TutoUpgradeGun());
         GoogleUniversalAnalytics.Instance.sendEventHit("Warehouse", "DragAndDropInventoryToAnchor", this.GetComponent<Gun>().m_NameGun, -1);
