@@ -127,7 +127,7 @@ public class UpgradeGunGUI : BaseScript
 		m_BonusTextStyle 				= m_GUISkin.GetStyle("BonusText");
 		m_BonusTitleStyle 				= m_GUISkin.GetStyle("BonusTitle");
 
-		m_SellRedButtonStyle			= new GUIStyle(m_GreenButtonStyle);
+		m_SellRedButtonStyle			= new GUIStyle(m_RedButtonStyle);
 		m_SellRedButtonStyle.margin.top = m_SellRedButtonStyle.margin.bottom = 20;
 	}
 	
