@@ -392,7 +392,7 @@ public class Quest
         m_GoldCristal = Resources.Load("Sprites/GUI/IconGoldCrystal32") as Texture;
         m_Check = Resources.Load("Sprites/GUI/Check") as Texture;
         m_Wrong = Resources.Load("Sprites/GUI/Wrong") as Texture;
-        m_DecalCrystalStyle = GUIStyle.none;
+        m_DecalCrystalStyle = new GUIStyle(GUIStyle.none);
         m_DecalCrystalStyle.contentOffset = new Vector2(0, -7);
 
     }
