@@ -93,7 +93,7 @@ public class Inventory : BaseScript
 	public void GoNowOnYourPosition(Gun gun)
 	{
 		float x = 0f ;
-		x = Guns.FindIndex(g => g.GetComponent<Gun>() == gun);
+		x = Guns.FindIndex(g => g.GetComponent<Gun>() == gun) * 0.75f;
 		gun.transform.localPosition = new Vector3(x, 0f, 0f);
 	}
 	
