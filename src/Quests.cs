@@ -172,8 +172,11 @@ public class Quests
     {
         GoogleUniversalAnalytics.Instance.sendEventHit("Quest", "Completed", q.m_Title, -1);
         m_ActivatedQuest[i] = GetNextQuestIndex();
-        m_Quests[m_ActivatedQuest[i]].m_State = Quest.State.WaitNextGame;
-        m_CompletedQuestCount++;
+        if (m_ActivatedQuest[i] >= 0)
+        {
+            m_Quests[m_ActivatedQuest[i]].m_State = Quest.State.WaitNextGame;
+            m_CompletedQuestCount++;
+        }
         GoogleUniversalAnalytics.Instance.sendEventHit("Quest", "CompletedNumber", "number", m_CompletedQuestCount);
     }
 
@@ -389,7 +392,7 @@ public class Quest
         m_GoldCristal = Resources.Load("Sprites/GUI/IconGoldCrystal32") as Texture;
         m_Check = Resources.Load("Sprites/GUI/Check") as Texture;
         m_Wrong = Resources.Load("Sprites/GUI/Wrong") as Texture;
-        m_DecalCrystalStyle = GUIStyle.none;
+        m_DecalCrystalStyle = new GUIStyle(GUIStyle.none);
         m_DecalCrystalStyle.contentOffset = new Vector2(0, -7);
 
     }
@@ -735,7 +738,7 @@ public class TotalBoostQuest : Quest
 	public override void Update()
 	{
 		base.Update();
-		m_TotalBoostGained += GetBoost() - m_LastBoostGained;
+		m_TotalBoostGained += Mathf.Max(0, GetBoost() - m_LastBoostGained);
 		m_LastBoostGained = GetBoost();
 		m_TotalBoostGained = Mathf.Min(m_TotalBoostGained, m_BoostToGain);
 	}
