@@ -61,9 +61,7 @@ public class CoreRulesTests : IDisposable
         Engine.RegisterPrefab("Prefabs/Crystals/GoldCrystal", () => { var go = new GameObject(); go.AddComponent<Rigidbody2D>(); go.AddComponent<Crystal>(); return go; });
         new GameObject("Main Camera").AddComponent<Camera>();
         new GameObject("InputManager").AddComponent<InputManager>();
-        GameObject player = new GameObject("Player");
-        player.AddComponent<Spaceship>();
-        player.AddComponent<Player>();
+        NewPlayer();
         Spaceship enemy = new GameObject("Enemy").AddComponent<Spaceship>();
         enemy.m_DropQuantity = 1000;
         Engine.Frame();
@@ -159,10 +157,7 @@ public class CoreRulesTests : IDisposable
 
         // A speed boost with no combo pays its score once (x1).
         Engine.RegisterPrefab("Prefabs/GUI/Combo", () => { var go = new GameObject("Combo"); new GameObject("Number").AddComponent<SpriteRenderer>().transform.parent = go.transform; return go; });
-        GameObject player = new GameObject("Player");
-        player.AddComponent<Spaceship>();
-        player.AddComponent<Player>();
-        player.AddComponent<CircleCollider2D>();
+        NewPlayer().gameObject.AddComponent<CircleCollider2D>();
         GameObject boost = new GameObject("SpeedBoost");
         boost.AddComponent<Rigidbody2D>();
         boost.AddComponent<CircleCollider2D>().isTrigger = true;
