@@ -59,7 +59,7 @@ public class AimMech : Spaceship
 		if(!IsInBattlefield())
 			return;
 
-        if (!((Component)bullet).GetComponent<Laser>())
+        if (!bullet.GetComponent<Laser>())
         {
             var damageCounter = Pool.Load("Prefabs/Warehouse/DamageCounter");
             damageCounter.GetComponent<DamageCounter>().m_String = ((int)(bullet.m_Damage * bullet.m_MultDamage)).ToString();

@@ -132,63 +132,63 @@ public class ColorHarminisation  {
 		}
 		else
 		{
-			Color black = Color.black;
+			Color rgb = Color.black;
 			// H times 6 picks the sector, and the switch adds 1. Case 0 repeats sector 5 for H in
 			// [-1/6, 0), case 7 repeats sector 0 for H in [1, 7/6), and H outside these stays
 			// black. For example, H = 0.25 with S = V = 1 gives (0.5, 1, 0).
-			float num = H * 6f;
-			int num2 = Mathf.FloorToInt(num);
-			float num3 = num - (float)num2;
-			float num4 = V * (1f - S);
-			float num5 = V * (1f - S * num3);
-			float num6 = V * (1f - S * (1f - num3));
-			switch (num2 + 1)
+			float scaledHue = H * 6f;
+			int sector = Mathf.FloorToInt(scaledHue);
+			float fraction = scaledHue - sector;
+			float low = V * (1f - S);
+			float falling = V * (1f - S * fraction);
+			float rising = V * (1f - S * (1f - fraction));
+			switch (sector + 1)
 			{
 			case 0:
-				black.r = V;
-				black.g = num4;
-				black.b = num5;
+				rgb.r = V;
+				rgb.g = low;
+				rgb.b = falling;
 				break;
 			case 1:
-				black.r = V;
-				black.g = num6;
-				black.b = num4;
+				rgb.r = V;
+				rgb.g = rising;
+				rgb.b = low;
 				break;
 			case 2:
-				black.r = num5;
-				black.g = V;
-				black.b = num4;
+				rgb.r = falling;
+				rgb.g = V;
+				rgb.b = low;
 				break;
 			case 3:
-				black.r = num4;
-				black.g = V;
-				black.b = num6;
+				rgb.r = low;
+				rgb.g = V;
+				rgb.b = rising;
 				break;
 			case 4:
-				black.r = num4;
-				black.g = num5;
-				black.b = V;
+				rgb.r = low;
+				rgb.g = falling;
+				rgb.b = V;
 				break;
 			case 5:
-				black.r = num6;
-				black.g = num4;
-				black.b = V;
+				rgb.r = rising;
+				rgb.g = low;
+				rgb.b = V;
 				break;
 			case 6:
-				black.r = V;
-				black.g = num4;
-				black.b = num5;
+				rgb.r = V;
+				rgb.g = low;
+				rgb.b = falling;
 				break;
 			case 7:
-				black.r = V;
-				black.g = num6;
-				black.b = num4;
+				rgb.r = V;
+				rgb.g = rising;
+				rgb.b = low;
 				break;
 			}
-			black.r = Mathf.Clamp(black.r, 0f, 1f);
-			black.g = Mathf.Clamp(black.g, 0f, 1f);
-			black.b = Mathf.Clamp(black.b, 0f, 1f);
-			return black;
+			rgb.r = Mathf.Clamp(rgb.r, 0f, 1f);
+			rgb.g = Mathf.Clamp(rgb.g, 0f, 1f);
+			rgb.b = Mathf.Clamp(rgb.b, 0f, 1f);
+			return rgb;
 		}
 	}
 }

@@ -27,14 +27,14 @@ public class DragAndDrop : BaseScript
   {
     base.Init();
     InputManager.Instance.AddListener(this, InputManager.Priority.DRAG_AND_DROP);
-    if ((bool) ((Object) ((Component) this.transform.parent).GetComponent<Anchor>()))
-      this.transform.localScale = this.transform.localScale * (1f / (((Component) Player.Instance).transform.localScale.x * 0.666666686534882f));
+    if (this.transform.parent.GetComponent<Anchor>())
+      this.transform.localScale = this.transform.localScale * (1f / (Player.Instance.transform.localScale.x * 0.6666667f));
   }
 
   protected override void Destroy()
   {
     base.Destroy();
-    InputManager.Instance.RemoveListener((BaseScript) this);
+    InputManager.Instance.RemoveListener(this);
   }
 
   public override void OnEventBegin(ActionEvent action)
@@ -42,27 +42,27 @@ public class DragAndDrop : BaseScript
     base.OnEventBegin(action);
     if (!Warehouse.Instance.m_WarehouseActivated || action.Action != InputManager.Action.MOUSE_LEFT)
       return;
-    Collider2D[] collider2DArray = Physics2D.OverlapPointAll((Vector2) action.Position, 1 << LayerMask.NameToLayer("Gun"));
+    Collider2D[] collider2DArray = Physics2D.OverlapPointAll(action.Position, 1 << LayerMask.NameToLayer("Gun"));
     float num = float.MaxValue;
-    Collider2D colladerTouch = (Collider2D) null;
+    Collider2D colladerTouch = null;
     foreach (Collider2D collider2D in collider2DArray)
     {
-      float magnitude = (action.Position - (Vector2) ((Component) collider2D).transform.position).magnitude;
-      if ((double) magnitude < (double) num)
+      float magnitude = (action.Position - (Vector2) collider2D.transform.position).magnitude;
+      if (magnitude < num)
       {
         num = magnitude;
         colladerTouch = collider2D;
       }
     }
-    if ((Object) colladerTouch == (Object) null || !((Object) this.collider2D == (Object) colladerTouch) || !this.collider2D.OverlapPoint(action.Position))
+    if (colladerTouch == null || !(this.collider2D == colladerTouch) || !this.collider2D.OverlapPoint(action.Position))
       return;
     this.m_IsDragging = true;
     this.m_OldParent = this.transform.parent;
-    if (((Behaviour) Inventory.Instance).enabled)
-      this.transform.parent = (Transform) null;
+    if (Inventory.Instance.enabled)
+      this.transform.parent = null;
     action.Invalidate();
-    if ((Object) this.m_OldParent != (Object) null && (bool) ((Object) ((Component) this.m_OldParent).GetComponent<Anchor>()))
-      ((Component) this.m_OldParent).GetComponent<Anchor>().m_IsAvailable = true;
+    if (this.m_OldParent != null && this.m_OldParent.GetComponent<Anchor>())
+      this.m_OldParent.GetComponent<Anchor>().m_IsAvailable = true;
     this.m_FirstPosition = action.Position;
     this.m_IsMoveTooFarToClick = false;
   }
@@ -73,35 +73,35 @@ public class DragAndDrop : BaseScript
     if (!this.m_IsDragging)
       return;
     action.Invalidate();
-    this.transform.position = (Vector3) action.Position;
-    Collider2D[] collider2DArray = Physics2D.OverlapPointAll((Vector2) action.Position, 1 << LayerMask.NameToLayer("Anchor"));
+    this.transform.position = action.Position;
+    Collider2D[] collider2DArray = Physics2D.OverlapPointAll(action.Position, 1 << LayerMask.NameToLayer("Anchor"));
     float num = float.MaxValue;
-    this.m_BestAnchor = (Collider2D) null;
+    this.m_BestAnchor = null;
     foreach (Collider2D collider in collider2DArray)
     {
-      if (((Component) collider).GetComponent<Anchor>().m_IsAvailable)
+      if (collider.GetComponent<Anchor>().m_IsAvailable)
       {
-        float magnitude = (action.Position - (Vector2) ((Component) collider).transform.position).magnitude;
-        if ((double) magnitude < (double) num)
+        float magnitude = (action.Position - (Vector2) collider.transform.position).magnitude;
+        if (magnitude < num)
         {
           num = magnitude;
           this.m_BestAnchor = collider;
         }
       }
     }
-    if ((Object) this.m_BestAnchor != (Object) null)
+    if (this.m_BestAnchor != null)
     {
-      if (!((Behaviour) ((Component) this.m_BestAnchor).GetComponent<Anchor>()).enabled)
-        this.m_BestAnchor = (Collider2D) null;
+      if (!this.m_BestAnchor.GetComponent<Anchor>().enabled)
+        this.m_BestAnchor = null;
       else
-        this.transform.position = ((Component) this.m_BestAnchor).transform.position;
+        this.transform.position = this.m_BestAnchor.transform.position;
     }
-    if ((Object) this.m_BestAnchor == (Object) null && ((Behaviour) Inventory.Instance).enabled)
+    if (this.m_BestAnchor == null && Inventory.Instance.enabled)
     {
-      this.transform.parent = (Transform) null;
+      this.transform.parent = null;
       Inventory.Instance.AddGun(this.gameObject);
     }
-    if ((double) (action.Position - this.m_FirstPosition).magnitude <= 0.5)
+    if ((action.Position - this.m_FirstPosition).magnitude <= 0.5f)
       return;
     this.m_IsMoveTooFarToClick = true;
   }
@@ -113,14 +113,14 @@ public class DragAndDrop : BaseScript
       return;
     action.Invalidate();
     this.m_IsDragging = false;
-    if ((Object) this.m_BestAnchor == (Object) null)
+    if (this.m_BestAnchor == null)
     {
-      if (((Behaviour) Inventory.Instance).enabled)
+      if (Inventory.Instance.enabled)
       {
-        this.transform.parent = (Transform) null;
+        this.transform.parent = null;
         Inventory.Instance.AddGun(this.gameObject);
         Saver.SaveSpaceship();
-        if ((bool) ((Object) this.m_OldParent) && (bool) ((Object) ((Component) this.m_OldParent).GetComponent<Anchor>()))
+        if (this.m_OldParent && this.m_OldParent.GetComponent<Anchor>())
           GoogleUniversalAnalytics.Instance.sendEventHit("Warehouse", "DragAndDropAnchorToInventory", this.GetComponent<Gun>().m_NameGun, -1);
         else
           GoogleUniversalAnalytics.Instance.sendEventHit("Warehouse", "DragAndDropInventoryToInventory", this.GetComponent<Gun>().m_NameGun, -1);
@@ -128,10 +128,10 @@ public class DragAndDrop : BaseScript
     }
     else
     {
-      this.transform.parent = ((Component) this.m_BestAnchor).transform;
+      this.transform.parent = this.m_BestAnchor.transform;
       this.GetComponent<Gun>().m_IsAllyGun = true;
-      ((Component) this.m_BestAnchor).GetComponent<Anchor>().m_IsAvailable = false;
-      if (((Behaviour) Inventory.Instance).enabled)
+      this.m_BestAnchor.GetComponent<Anchor>().m_IsAvailable = false;
+      if (Inventory.Instance.enabled)
       {
         Inventory.Instance.Guns.Remove(this.gameObject);
         this.StartCoroutine(this.TutoUpgradeGun());
@@ -142,19 +142,19 @@ public class DragAndDrop : BaseScript
       Saver.SaveAll();
       SoundManager.PlaySound("Sounds/equip", 1f);
     }
-    if ((Object) this.m_OldParent == (Object) this.transform.parent && !this.m_IsMoveTooFarToClick && ((double) (action.Position - this.m_FirstPosition).magnitude < 0.5 && !(bool) ((Object) PopupGUI.Instance)))
+    if (this.m_OldParent == this.transform.parent && !this.m_IsMoveTooFarToClick && (action.Position - this.m_FirstPosition).magnitude < 0.5f && !PopupGUI.Instance)
     {
-      if ((bool) ((Object) DragAndDrop.m_TutoArrow))
-        Object.Destroy((Object) DragAndDrop.m_TutoArrow);
-      this.transform.parent = ((Component) UpgradeShootTest.Instance).transform;
+      if (DragAndDrop.m_TutoArrow)
+        Object.Destroy(DragAndDrop.m_TutoArrow);
+      this.transform.parent = UpgradeShootTest.Instance.transform;
       this.GetComponent<Gun>().m_IsAllyGun = true;
-      ((Behaviour) this.GetComponent<Gun>()).enabled = true;
+      this.GetComponent<Gun>().enabled = true;
       UpgradeShootTest.Instance.m_IsUpgrade = true;
       Warehouse.Instance.Deactivate();
-      ((Component) this).gameObject.SetActive(true);
+      this.gameObject.SetActive(true);
       UpgradeShootTest.Instance.Activate();
     }
-    this.m_BestAnchor = (Collider2D) null;
+    this.m_BestAnchor = null;
     this.m_IsDragging = false;
   }
 
@@ -162,12 +162,12 @@ public class DragAndDrop : BaseScript
   {
     if (PlayerPrefs.GetInt("TutoUpgradeGun") != 1)
     {
-      yield return (object) new WaitForSeconds(1f);
-      if (!(bool) ((Object) BuyGunGUI.Instance) && (!(bool) ((Object) UpgradeShipGUI.Instance) || !((Behaviour) UpgradeShipGUI.Instance).enabled) && !(bool) ((Object) UpgradeGunGUI.Instance))
+      yield return new WaitForSeconds(1f);
+      if (!BuyGunGUI.Instance && (!UpgradeShipGUI.Instance || !UpgradeShipGUI.Instance.enabled) && !UpgradeGunGUI.Instance)
       {
-        if ((bool) ((Object) Inventory.Instance.m_TutoArrow))
-          Object.Destroy((Object) Inventory.Instance.m_TutoArrow);
-        DragAndDrop.m_TutoArrow = Object.Instantiate((Object) Resources.Load<GameObject>("Prefabs/GUI/TutoArrowGunUpgrade")) as GameObject;
+        if (Inventory.Instance.m_TutoArrow)
+          Object.Destroy(Inventory.Instance.m_TutoArrow);
+        DragAndDrop.m_TutoArrow = Object.Instantiate(Resources.Load<GameObject>("Prefabs/GUI/TutoArrowGunUpgrade")) as GameObject;
         DragAndDrop.m_TutoArrow.SetActive(true);
         PlayerPrefs.SetInt("TutoUpgradeGun", 1);
         PlayerPrefs.Save();

@@ -12,7 +12,7 @@ public class Explosion : BaseScript
   protected override void Init()
   {
     base.Init();
-    this.m_Particles = (ParticleSystem) ((Component) this).GetComponent<ParticleSystem>();
+    this.m_Particles = this.GetComponent<ParticleSystem>();
     this.m_Time = 0.0f;
   }
 
@@ -21,16 +21,16 @@ public class Explosion : BaseScript
     this.m_Time += Time.deltaTime;
     if (this.m_Particles.isPlaying)
     {
-      if ((double) this.m_Time < (double) this.m_TimeExplosion)
+      if (this.m_Time < this.m_TimeExplosion)
         return;
       this.m_Particles.Stop();
       this.m_Time = 0.0f;
     }
     else
     {
-      if ((double) this.m_Time < (double) this.m_TimeToDestroyAfterEffect)
+      if (this.m_Time < this.m_TimeToDestroyAfterEffect)
         return;
-      Object.Destroy((Object) this.gameObject);
+      Object.Destroy(this.gameObject);
     }
   }
 }
