@@ -62,22 +62,22 @@ public class NewStageInfo : BaseScript
     // UPDATE
     void Update()
     {
-        int score = (int)Player.Instance.Speed;
-        string ann = score.ToString();
-        if (m_SpeedText.text != ann)
-            m_SpeedText.text = ann;
+        int speed = (int)Player.Instance.Speed;
+        string text = speed.ToString();
+        if (m_SpeedText.text != text)
+            m_SpeedText.text = text;
         float energyPercent = Player.Instance.Spaceship.Energy / Player.Instance.Spaceship.m_MaxEnergy * 100;
         float lifePercent = Mathf.Max(0, Player.Instance.Spaceship.Life) / (Player.Instance.Spaceship.m_MaxLife * Player.Instance.Spaceship.LifeBonusPercent);
         if (m_LifeScrollBar.size != lifePercent)
             m_LifeScrollBar.size = lifePercent;
         if (m_EnergyScrollBar.size != (energyPercent / 100))
             m_EnergyScrollBar.size = (energyPercent / 100);
-        ann = Mathf.Ceil(Mathf.Max(0, Player.Instance.Spaceship.Life)) + "/" + Mathf.Ceil(Player.Instance.Spaceship.m_MaxLife * Player.Instance.Spaceship.LifeBonusPercent);
-        if (m_LifeBgText.text != ann)
-            m_LifeBgText.text = m_LifeText.text = ann;
-        ann = (int)energyPercent + "%";
-        if (m_EnergyBgText.text != ann)
-            m_EnergyBgText.text = m_EnergyText.text = ann;
+        text = Mathf.Ceil(Mathf.Max(0, Player.Instance.Spaceship.Life)) + "/" + Mathf.Ceil(Player.Instance.Spaceship.m_MaxLife * Player.Instance.Spaceship.LifeBonusPercent);
+        if (m_LifeBgText.text != text)
+            m_LifeBgText.text = m_LifeText.text = text;
+        text = (int)energyPercent + "%";
+        if (m_EnergyBgText.text != text)
+            m_EnergyBgText.text = m_EnergyText.text = text;
     }
 
     public void PauseGameLocal()

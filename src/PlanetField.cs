@@ -50,7 +50,7 @@ public class PlanetField : BaseScript
 		{
 			return;
 		}
-		if ((bool)Player.Instance)
+		if (Player.Instance)
 		{
 			{
 				m_LastSpeed = Player.Instance.Speed;
@@ -58,15 +58,15 @@ public class PlanetField : BaseScript
 			}
 		}
 
-		Vector3 m_Speed0 = Mathf.Min(m_LastSpeed, 3000f) * 0.01f * Vector3.up * Time.deltaTime;
-		Vector3 m_Speed1 = Mathf.Min(m_LastSpeed, 3000f) * 0.02f * Vector3.up * Time.deltaTime;
-		Vector3 m_Speed2 = m_LastSpeed * 0.1f * Vector3.up * Time.deltaTime;
+		Vector3 backNebulaMove = Mathf.Min(m_LastSpeed, 3000f) * 0.01f * Vector3.up * Time.deltaTime;
+		Vector3 frontNebulaMove = Mathf.Min(m_LastSpeed, 3000f) * 0.02f * Vector3.up * Time.deltaTime;
+		Vector3 planetMove = m_LastSpeed * 0.1f * Vector3.up * Time.deltaTime;
 		for (int i = 0; i < m_Nebulas.Count; ++i)
 		{
 			if(m_Nebulas[i].Value == 0)
-				m_Nebulas[i].Key.transform.position -= m_Speed0;
+				m_Nebulas[i].Key.transform.position -= backNebulaMove;
 			else
-				m_Nebulas[i].Key.transform.position -= m_Speed1;
+				m_Nebulas[i].Key.transform.position -= frontNebulaMove;
 
 			if (m_Nebulas[i].Key.transform.position.y < -25f)
 			{
@@ -76,7 +76,7 @@ public class PlanetField : BaseScript
 		}
 		for (int i = 0; i < m_Planets.Count; ++i)
 		{
-			m_Planets[i].transform.position -= m_Speed2;
+			m_Planets[i].transform.position -= planetMove;
 			if (m_Planets[i].transform.position.y < -20f)
 			{
 				Destroy(m_Planets[i]);
@@ -85,7 +85,6 @@ public class PlanetField : BaseScript
 		}
 		for (int i = 0; i < m_RayLight.Count; ++i)
 		{
-			Vector3 m_Pos = m_RayLight[i].transform.localPosition;
 			m_RayLight[i].transform.localPosition += -0.05f * m_RayLight[i].transform.up * Time.deltaTime * Mathf.SmoothStep(800f, 1500f, (m_LastSpeed - 1000f) / 2000f) * Mathf.Clamp(m_RayLight[i].transform.localScale.y, 0f, 1.5f);
 			if (m_RayLight[i].transform.localPosition.y < -30f)
 			{
@@ -103,19 +102,19 @@ public class PlanetField : BaseScript
 			if (m_TimeWhiteNebula > 200f / m_LastSpeed)
 			{
 				m_TimeWhiteNebula = 0;
-				float m_PosX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
-				GameObject m_WhiteNebula = Pool.Load("Prefabs/Background/WhiteNebula0"+Random.Range(1,4));
-				m_WhiteNebula.transform.parent = transform;
-				m_WhiteNebula.transform.localPosition = new Vector3(m_PosX, 25, 10);
-				m_WhiteNebula.transform.rotation = Quaternion.Euler(0, 0, Random.Range(0f, 360f));
-				m_WhiteNebula.transform.localScale = Vector3.one * Random.Range(1f, 3f);
-				SpriteRenderer sr = m_WhiteNebula.GetComponent<SpriteRenderer>();
+				float posX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
+				GameObject whiteNebula = Pool.Load("Prefabs/Background/WhiteNebula0"+Random.Range(1,4));
+				whiteNebula.transform.parent = transform;
+				whiteNebula.transform.localPosition = new Vector3(posX, 25, 10);
+				whiteNebula.transform.rotation = Quaternion.Euler(0, 0, Random.Range(0f, 360f));
+				whiteNebula.transform.localScale = Vector3.one * Random.Range(1f, 3f);
+				SpriteRenderer sr = whiteNebula.GetComponent<SpriteRenderer>();
 				if(Player.Instance.m_IsRainbowBoostActivate)
 					sr.color = ColorHarminisation.GetRandomHSV(1.0f, 0.75f);
 				else
 					sr.color = ColorHarminisation.GetRandomColorFromColor(Camera.main.backgroundColor);
 				
-				if (!Pool.Init(m_WhiteNebula))
+				if (!Pool.Init(whiteNebula))
 					sr.sortingOrder = m_LayerNebula++;
 				int layer = 0;
 				if( Random.value < 0.5f )
@@ -124,8 +123,8 @@ public class PlanetField : BaseScript
 					layer = 1;
 				}
 				
-				Pool.Init(m_WhiteNebula);
-				m_Nebulas.Add(new KeyValuePair<GameObject, int>(m_WhiteNebula, layer));
+				Pool.Init(whiteNebula);
+				m_Nebulas.Add(new KeyValuePair<GameObject, int>(whiteNebula, layer));
 			}
 		}
 
@@ -135,26 +134,26 @@ public class PlanetField : BaseScript
 			if (m_Time > 0)
 			{
 				m_Time = 0f;
-				float m_PosX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
-				GameObject m_RayLight = Pool.Load("Prefabs/Background/RayLight");
-				m_RayLight.transform.parent = this.transform;
-				m_RayLight.transform.localPosition = new Vector3(m_PosX, 15f, 10f);
-				m_RayLight.transform.rotation = Quaternion.identity;
-				m_RayLight.transform.localScale = new Vector3(3f, Random.Range(0.5f, 1f) * Random.Range(0.5f, 1f), 1f);
-				if (m_RayLight.transform.localScale.y < 0.5f)
+				float posX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
+				GameObject rayLight = Pool.Load("Prefabs/Background/RayLight");
+				rayLight.transform.parent = this.transform;
+				rayLight.transform.localPosition = new Vector3(posX, 15f, 10f);
+				rayLight.transform.rotation = Quaternion.identity;
+				rayLight.transform.localScale = new Vector3(3f, Random.Range(0.5f, 1f) * Random.Range(0.5f, 1f), 1f);
+				if (rayLight.transform.localScale.y < 0.5f)
 				{
-					m_RayLight.GetComponent<SpriteRenderer>().color = Color.grey;
-					Vector3 m_Scale = m_RayLight.transform.localScale;
-					m_Scale.x *= 0.5f;
-					m_RayLight.transform.localScale = m_Scale;
+					rayLight.GetComponent<SpriteRenderer>().color = Color.grey;
+					Vector3 scale = rayLight.transform.localScale;
+					scale.x *= 0.5f;
+					rayLight.transform.localScale = scale;
 				}
 				else
 				{
-					m_RayLight.GetComponent<SpriteRenderer>().color = Color.white;
+					rayLight.GetComponent<SpriteRenderer>().color = Color.white;
 				}
-				Pool.Init(m_RayLight);
-				this.m_RayLight.Add(m_RayLight);
-				m_RatioRayLight.Add(Mathf.Pow(Mathf.Abs(m_PosX) / m_SizeScreenMeter, 0.25f));
+				Pool.Init(rayLight);
+				m_RayLight.Add(rayLight);
+				m_RatioRayLight.Add(Mathf.Pow(Mathf.Abs(posX) / m_SizeScreenMeter, 0.25f));
 			}
 		}
 
@@ -164,29 +163,29 @@ public class PlanetField : BaseScript
 			if (m_Time > 0)
 			{
 				m_Time = 0f;
-				float m_Size = Mathf.Lerp(m_SizeScreenMeter, 2f, (m_LastSpeed - 1000f) / 1400f);
-				float m_PosX = Random.Range(-1f, 1f) * m_Size;
-				GameObject m_RayLight = Pool.Load("Prefabs/Background/RayLight");
-				m_RayLight.transform.parent = this.transform;
-				m_RayLight.transform.localPosition = new Vector3(m_PosX, 15f, 10f);
-				m_RayLight.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Clamp((m_LastSpeed - 1000f) / 1400f * 20f * Mathf.Lerp(-1f, 1f, (m_PosX + m_Size) / (2f * m_Size)), -35f, 35f));
-				m_RayLight.transform.localScale = new Vector3(Mathf.SmoothStep(4f, 8f, (m_LastSpeed - 1000f) / 2000f), Random.Range(1f, 2f) * Random.Range(0.5f, 1f), 1f);
-				if (m_RayLight.transform.localScale.y < 1f)
+				float size = Mathf.Lerp(m_SizeScreenMeter, 2f, (m_LastSpeed - 1000f) / 1400f);
+				float posX = Random.Range(-1f, 1f) * size;
+				GameObject rayLight = Pool.Load("Prefabs/Background/RayLight");
+				rayLight.transform.parent = this.transform;
+				rayLight.transform.localPosition = new Vector3(posX, 15f, 10f);
+				rayLight.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Clamp((m_LastSpeed - 1000f) / 1400f * 20f * Mathf.Lerp(-1f, 1f, (posX + size) / (2f * size)), -35f, 35f));
+				rayLight.transform.localScale = new Vector3(Mathf.SmoothStep(4f, 8f, (m_LastSpeed - 1000f) / 2000f), Random.Range(1f, 2f) * Random.Range(0.5f, 1f), 1f);
+				if (rayLight.transform.localScale.y < 1f)
 				{
-					m_RayLight.GetComponent<SpriteRenderer>().color = Color.grey;
-					Vector3 m_Scale = m_RayLight.transform.localScale;
-					m_Scale.x *= 0.5f;
-					m_RayLight.transform.localScale = m_Scale;
+					rayLight.GetComponent<SpriteRenderer>().color = Color.grey;
+					Vector3 scale = rayLight.transform.localScale;
+					scale.x *= 0.5f;
+					rayLight.transform.localScale = scale;
 				}
 				else
 				{
-					m_RayLight.GetComponent<SpriteRenderer>().color = Color.white;
+					rayLight.GetComponent<SpriteRenderer>().color = Color.white;
 				}
 
 
-				Pool.Init(m_RayLight);
-				this.m_RayLight.Add(m_RayLight);
-				m_RatioRayLight.Add(Mathf.Pow(Mathf.Abs(m_PosX) / m_Size, 0.25f));
+				Pool.Init(rayLight);
+				m_RayLight.Add(rayLight);
+				m_RatioRayLight.Add(Mathf.Pow(Mathf.Abs(posX) / size, 0.25f));
 			}
 		}
 		else if (BattleField.Instance.m_CurrentDist >= 1200f)
@@ -198,12 +197,12 @@ public class PlanetField : BaseScript
 				m_Time = 0;
 				if (Random.value < 0.25f)
 				{
-					float m_PosX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
-					GameObject m_Planet = Instantiate(m_prefabs[Random.Range(0, m_prefabs.Count)]) as GameObject;
-					m_Planet.transform.position = new Vector3(m_PosX, 15f, 10f);
-					m_Planet.transform.localScale *= Random.Range(1f, 3f);
-					m_Planet.transform.parent = transform;
-					m_Planets.Add(m_Planet);
+					float posX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
+					GameObject planet = Instantiate(m_prefabs[Random.Range(0, m_prefabs.Count)]) as GameObject;
+					planet.transform.position = new Vector3(posX, 15f, 10f);
+					planet.transform.localScale *= Random.Range(1f, 3f);
+					planet.transform.parent = transform;
+					m_Planets.Add(planet);
 				}
 			}
 		}
@@ -215,12 +214,12 @@ public class PlanetField : BaseScript
 				m_TimeCloud = 0;
 				if (Random.value < 0.25f)
 				{
-					float m_PosX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
-					GameObject m_Cloud = Instantiate(m_prefabsClouds[Random.Range(0, m_prefabsClouds.Count)]) as GameObject;
-					m_Cloud.transform.position = new Vector3(m_PosX, 20f, 10f);
-					m_Cloud.transform.localScale *= Random.Range(1f, 3f);
-					m_Cloud.transform.parent = transform;
-					m_Planets.Add(m_Cloud);
+					float posX = Random.Range(-1f, 1f) * m_SizeScreenMeter;
+					GameObject cloud = Instantiate(m_prefabsClouds[Random.Range(0, m_prefabsClouds.Count)]) as GameObject;
+					cloud.transform.position = new Vector3(posX, 20f, 10f);
+					cloud.transform.localScale *= Random.Range(1f, 3f);
+					cloud.transform.parent = transform;
+					m_Planets.Add(cloud);
 				}
 			}
 		}

@@ -194,7 +194,7 @@ public class Player : BaseScript, IEventListener
 		{
 			if (m_IsControlLockOn)
 			{
-				m_Spaceship.Force = (Vector2)action.Position - (Vector2)this.transform.position + Vector2.up * m_CorrectionHauteur;
+				m_Spaceship.Force = action.Position - (Vector2)this.transform.position + Vector2.up * m_CorrectionHauteur;
 			}
 			else
 			{

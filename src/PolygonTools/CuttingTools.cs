@@ -210,7 +210,7 @@ namespace PolygonTools {
 					CircleCollider2D circle = cols[objectID] as CircleCollider2D;
 					poly = circle.gameObject.AddComponent<PolygonCollider2D>();
 					// Example: radius 0.5 gives 0.5*2*π*20 ≈ 62.8, truncated to 62 edges.
-					int nbEdges = (int)(circle.radius*2 * (float)Mathf.PI * 20.0f); // One edge for a centimeter
+					int nbEdges = (int)(circle.radius*2 * Mathf.PI * 20.0f); // One edge for a centimeter
 					Vertices circl = CuttingTools.CreateCircle(circle.radius, nbEdges);
 					poly.points = circl.ToArray();
 					
@@ -547,7 +547,7 @@ namespace PolygonTools {
 			
 			// Vertex 0 is at angle 0, then i runs from n-1 down to 1 with y negated. Example: n=4
 			// with radii 1 gives (1,0), (0,1), (-1,0), (0,-1), which is counter-clockwise.
-			float stepSize = (float)(2*Mathf.PI / numberOfEdges);
+			float stepSize = 2*Mathf.PI / numberOfEdges;
 			vertices.Add(new Vector2(xRadius, 0));
 			for (int i = numberOfEdges - 1; i > 0; --i) {
 				vertices.Add(new Vector2(xRadius * Mathf.Cos(stepSize * i), -yRadius * Mathf.Sin(stepSize * i)));
