@@ -8,12 +8,12 @@ public class TotEnemyKilledQuestData : Saver.QuestData
 
 	public TotEnemyKilledQuestData(TotalEnemyKilledQuest q) : base(q)
 	{
-		this.m_TotalEnemyKilled = q.m_TotalEnemyKilled;
+		m_TotalEnemyKilled = q.m_TotalEnemyKilled;
 	}
 
 	public override void LoadQuest(Quest q)
 	{
 		base.LoadQuest(q);
-		(q as TotalEnemyKilledQuest).m_TotalEnemyKilled = this.m_TotalEnemyKilled;
+		(q as TotalEnemyKilledQuest).m_TotalEnemyKilled = m_TotalEnemyKilled;
 	}
 }

@@ -8,12 +8,12 @@ public class TotNuclearExplosionQuestData : Saver.QuestData
 
 	public TotNuclearExplosionQuestData(TotalNuclearExplosionQuest q) : base(q)
 	{
-		this.m_TotalEnemyKilled = q.m_TotalEnemyKilled;
+		m_TotalEnemyKilled = q.m_TotalEnemyKilled;
 	}
 
 	public override void LoadQuest(Quest q)
 	{
 		base.LoadQuest(q);
-		(q as TotalNuclearExplosionQuest).m_TotalEnemyKilled = this.m_TotalEnemyKilled;
+		(q as TotalNuclearExplosionQuest).m_TotalEnemyKilled = m_TotalEnemyKilled;
 	}
 }

@@ -8,12 +8,12 @@ public class TotPerfectLaunchQuestData : Saver.QuestData
 
 	public TotPerfectLaunchQuestData(TotalPerfectLaunchQuest q) : base(q)
 	{
-		this.m_TotalPerfectLaunched = q.m_TotalPerfectLaunched;
+		m_TotalPerfectLaunched = q.m_TotalPerfectLaunched;
 	}
 
 	public override void LoadQuest(Quest q)
 	{
 		base.LoadQuest(q);
-		(q as TotalPerfectLaunchQuest).m_TotalPerfectLaunched = this.m_TotalPerfectLaunched;
+		(q as TotalPerfectLaunchQuest).m_TotalPerfectLaunched = m_TotalPerfectLaunched;
 	}
 }

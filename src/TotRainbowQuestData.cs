@@ -8,12 +8,12 @@ public class TotRainbowQuestData : Saver.QuestData
 
 	public TotRainbowQuestData(TotalRainbowBoostQuest q) : base(q)
 	{
-		this.m_TotalEnemyKilled = q.m_TotalRainbowGained;
+		m_TotalEnemyKilled = q.m_TotalRainbowGained;
 	}
 
 	public override void LoadQuest(Quest q)
 	{
 		base.LoadQuest(q);
-		(q as TotalRainbowBoostQuest).m_TotalRainbowGained = this.m_TotalEnemyKilled;
+		(q as TotalRainbowBoostQuest).m_TotalRainbowGained = m_TotalEnemyKilled;
 	}
 }

@@ -8,12 +8,12 @@ public class TotUltimateQuestData : Saver.QuestData
 
 	public TotUltimateQuestData(TotalUltimateQuest q) : base(q)
 	{
-		this.m_TotalUltimateLaunched = q.m_TotalUltimateLaunched;
+		m_TotalUltimateLaunched = q.m_TotalUltimateLaunched;
 	}
 
 	public override void LoadQuest(Quest q)
 	{
 		base.LoadQuest(q);
-		(q as TotalUltimateQuest).m_TotalUltimateLaunched = this.m_TotalUltimateLaunched;
+		(q as TotalUltimateQuest).m_TotalUltimateLaunched = m_TotalUltimateLaunched;
 	}
 }

@@ -45,13 +45,9 @@ public class TotalCrystalQuest : Quest
 
 	private int GetCrystal()
 	{
-		Crystal.CrystalType typeCrystal = m_TypeCrystal;
-		if (typeCrystal != 0)
+		switch (m_TypeCrystal)
 		{
-	
-		}
-		else
-		{
+		case Crystal.CrystalType.GOLD:
 			return Player.Instance.m_GoldCrystal;
 		}
 		return 0;
@@ -59,19 +55,19 @@ public class TotalCrystalQuest : Quest
 
 	private static string GetNameCrystal(Crystal.CrystalType type, bool space = true)
 	{
-		string text = string.Empty;
+		string separator = string.Empty;
 		if (space)
 		{
-			text = " ";
+			separator = " ";
 		}
 		switch (type)
 		{
 		case Crystal.CrystalType.BLUE:
-			return "Blue" + text + "Crystal";
+			return "Blue" + separator + "Crystal";
 		case Crystal.CrystalType.RED:
-			return "Red" + text + "Crystal";
+			return "Red" + separator + "Crystal";
 		case Crystal.CrystalType.GOLD:
-			return "Gold" + text + "Crystal";
+			return "Gold" + separator + "Crystal";
 		default:
 			return "None";
 		}

@@ -8,12 +8,12 @@ public class TotalCrystalQuestData : Saver.QuestData
 
 	public TotalCrystalQuestData(TotalCrystalQuest q) : base(q)
 	{
-		this.m_TotalCrystalGained = q.m_TotalCrystalGained;
+		m_TotalCrystalGained = q.m_TotalCrystalGained;
 	}
 
 	public override void LoadQuest(Quest q)
 	{
 		base.LoadQuest(q);
-		(q as TotalCrystalQuest).m_TotalCrystalGained = this.m_TotalCrystalGained;
+		(q as TotalCrystalQuest).m_TotalCrystalGained = m_TotalCrystalGained;
 	}
 }

@@ -8,7 +8,7 @@ public class UltimateQuestData : Saver.QuestData
 
 	public UltimateQuestData(UltimateQuest q) : base(q)
 	{
-		this.m_UltimateLaunched = q.m_UltimateLaunched;
+		m_UltimateLaunched = q.m_UltimateLaunched;
 	}
 
 	public override void LoadQuest(Quest q)

@@ -126,9 +126,9 @@ public class Warehouse : BaseScript
 
         // Parks the preloaded missile far out of view at 10000 on every axis before handing it to
         // the pool.
-        GameObject obj = Pool.Load("Prefabs/Bullets/Missile");
-        obj.transform.position = Vector3.one*10000;
-        Pool.Init(obj);
+        GameObject missile = Pool.Load("Prefabs/Bullets/Missile");
+        missile.transform.position = Vector3.one*10000;
+        Pool.Init(missile);
     }
 
     /// <summary>
