@@ -614,7 +614,7 @@ public class BattleField : BaseScript
     {
         if (UnityEngine.Random.value < 0.05f)
         {
-            GameObject bomber = Instantiate(Resources.Load<GameObject>("Prefabs/Spaceships/NyanShip")) as GameObject;
+            GameObject nyanShip = Instantiate(Resources.Load<GameObject>("Prefabs/Spaceships/NyanShip")) as GameObject;
             return;
         }
         if (NbSpecialShip() == 0)

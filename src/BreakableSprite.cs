@@ -43,8 +43,7 @@ public class BreakableSprite : MonoBehaviour
             return new List<Vertices>() { vertices };
         }
 
-        List<Vertices> vertList = CDTDecomposer.ConvexPartition(vertices);
-        return vertList;
+        return CDTDecomposer.ConvexPartition(vertices);
     }
 
     #endregion

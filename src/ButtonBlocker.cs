@@ -20,7 +20,7 @@ public class ButtonBlocker : BaseScript
 		if(!Inventory.Instance.enabled){ return; }
 		if(action.Action != InputManager.Action.MOUSE_LEFT){ return; }
 		
-		Vector3 p = Camera.main.WorldToScreenPoint((Vector3)action.Position);
+		Vector3 p = Camera.main.WorldToScreenPoint(action.Position);
 		p.y = Screen.height - p.y;
 		
 		if(!Inventory.Instance.m_ButtonRect.Contains(p))

@@ -59,7 +59,7 @@ public class Crystal : BaseScript
 
     public static CrystalType GetCrystalTypeFrom( Spaceship spaceship )
     {
-        return global::Crystal.CrystalType.GOLD;
+        return CrystalType.GOLD;
     }
 
     public static List<GameObject> GetCrystalFrom(Spaceship spaceship, float multiplier = 1, bool isNormalProb = false)
