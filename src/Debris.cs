@@ -47,11 +47,11 @@ public class Debris : BaseScript
     private IEnumerator Fade()
     {
         float t = 0;
-        float m_TimeToFade = 0.5f;
-        while (t < m_TimeToFade)
+        float timeToFade = 0.5f;
+        while (t < timeToFade)
         {
             Color c = renderer.material.color;
-            c.a = Mathf.SmoothStep(1.0f, 0.0f, t / m_TimeToFade);
+            c.a = Mathf.SmoothStep(1.0f, 0.0f, t / timeToFade);
             renderer.material.color = c;
             t += Time.deltaTime;
             yield return new WaitForEndOfFrame();

@@ -27,16 +27,16 @@ public class DetachPart : BaseScript
 
 	public void Detach()
 	{
-		SpaceshipPart spaing = GetComponent<SpaceshipPart>();
-		if(spaing == null || spaing.transform.childCount == 0)
+		SpaceshipPart part = GetComponent<SpaceshipPart>();
+		if(part == null || part.transform.childCount == 0)
 		{
 			return;
 		}
-		Transform tDetach = spaing.transform.GetChild(0);
+		Transform tDetach = part.transform.GetChild(0);
 		tDetach.parent = transform.parent;
 		tDetach.gameObject.SetActive(true);
 
 		Vector2 vForceDetach = Mathf.Sign((transform.position-m_Spaceship.transform.position).x)*-transform.right*m_ForceDetach;
-		spaing.Detach(vForceDetach);
+		part.Detach(vForceDetach);
 	}
 }

@@ -56,12 +56,12 @@ public class DistBattleField : MonoBehaviour
         }
 
         float p = (current - pDist) / (cDist - pDist);
-        float diff = Mathf.Lerp(start, m_End.position.y, p);
+        float y = Mathf.Lerp(start, m_End.position.y, p);
         var pos = m_ImageSpaceship.rectTransform.position;
-        if (diff == pos.y)
+        if (y == pos.y)
             return;
 
-        pos.y = diff;
+        pos.y = y;
         m_ImageSpaceship.rectTransform.position = pos;
     }
 }

@@ -235,15 +235,15 @@ public class Gun : BaseScript
             return null;
         }
 
-        GameObject gunShootLobject = Pool.Load("Prefabs/Impacts/GunShootLight");
-        gunShootLobject.transform.position = anchor.transform.position;
-        gunShootLobject.transform.parent = anchor.transform;
-        gunShootLobject.transform.up = anchor.up;
+        GameObject gunShootLight = Pool.Load("Prefabs/Impacts/GunShootLight");
+        gunShootLight.transform.position = anchor.transform.position;
+        gunShootLight.transform.parent = anchor.transform;
+        gunShootLight.transform.up = anchor.up;
 
-        gunShootLobject.GetComponent<GunShootLight>().m_IsAllyLight = m_IsAllyGun;
-        gunShootLobject.GetComponent<GunShootLight>().m_IsDestroy = true;
+        gunShootLight.GetComponent<GunShootLight>().m_IsAllyLight = m_IsAllyGun;
+        gunShootLight.GetComponent<GunShootLight>().m_IsDestroy = true;
 
-        Pool.Init(gunShootLobject);
-        return gunShootLobject;
+        Pool.Init(gunShootLight);
+        return gunShootLight;
     }
 }

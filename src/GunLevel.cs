@@ -14,13 +14,13 @@ public class GunLevel : BaseScript
 	protected override void Init ()
 	{
 		base.Init ();
-		m_GreenLogo = (GameObject)transform.FindChild("green").gameObject;
+		m_GreenLogo = transform.FindChild("green").gameObject;
 		
-		m_BlueLogo = (GameObject)transform.FindChild("blue").gameObject;
+		m_BlueLogo = transform.FindChild("blue").gameObject;
 		
-		m_TimeLogo = (GameObject)transform.FindChild("Clock2").gameObject;
+		m_TimeLogo = transform.FindChild("Clock2").gameObject;
 		
-		m_NanoLogo = (GameObject)transform.FindChild("molecule").gameObject;
+		m_NanoLogo = transform.FindChild("molecule").gameObject;
 		
 		m_Gun = transform.parent.GetComponent<Gun>();
 		

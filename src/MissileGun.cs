@@ -67,8 +67,8 @@ public class MissileGun : Gun
 	IEnumerator Repop()
 	{
 		m_IsHitHappening = true;
-		float speed = 1 / (m_AttackSpeed * m_SpeedAttackBonusPercent) * 0.5f;
-		yield return new WaitForSeconds(speed);
+		float delay = 1 / (m_AttackSpeed * m_SpeedAttackBonusPercent) * 0.5f;
+		yield return new WaitForSeconds(delay);
 		m_Renderer.enabled = true;
 		m_IsHitHappening = false;
 	}

@@ -116,8 +116,8 @@ public class NewLeaderBoardGUI : BaseScript
 
     void FacebookManager_sessionOpenedEvent()
     {
-        string[] readPermission = new string[] { "publish_actions" };
-		FacebookCombo.reauthorizeWithPublishPermissions( readPermission, FacebookSessionDefaultAudience.Everyone );
+        string[] publishPermissions = new string[] { "publish_actions" };
+		FacebookCombo.reauthorizeWithPublishPermissions( publishPermissions, FacebookSessionDefaultAudience.Everyone );
         if (PlayerPrefs.GetInt("IsFacebookConnected") == 0)
         {
             PlayerPrefs.SetInt("IsFacebookConnected", 1);
