@@ -43,14 +43,14 @@ public class DragAndDrop : BaseScript
     if (!Warehouse.Instance.m_WarehouseActivated || action.Action != InputManager.Action.MOUSE_LEFT)
       return;
     Collider2D[] collider2DArray = Physics2D.OverlapPointAll(action.Position, 1 << LayerMask.NameToLayer("Gun"));
-    float num = float.MaxValue;
+    float bestDistance = float.MaxValue;
     Collider2D colladerTouch = null;
     foreach (Collider2D collider2D in collider2DArray)
     {
       float magnitude = (action.Position - (Vector2) collider2D.transform.position).magnitude;
-      if (magnitude < num)
+      if (magnitude < bestDistance)
       {
-        num = magnitude;
+        bestDistance = magnitude;
         colladerTouch = collider2D;
       }
     }
@@ -75,16 +75,16 @@ public class DragAndDrop : BaseScript
     action.Invalidate();
     this.transform.position = action.Position;
     Collider2D[] collider2DArray = Physics2D.OverlapPointAll(action.Position, 1 << LayerMask.NameToLayer("Anchor"));
-    float num = float.MaxValue;
+    float bestDistance = float.MaxValue;
     this.m_BestAnchor = null;
     foreach (Collider2D collider in collider2DArray)
     {
       if (collider.GetComponent<Anchor>().m_IsAvailable)
       {
         float magnitude = (action.Position - (Vector2) collider.transform.position).magnitude;
-        if (magnitude < num)
+        if (magnitude < bestDistance)
         {
-          num = magnitude;
+          bestDistance = magnitude;
           this.m_BestAnchor = collider;
         }
       }
