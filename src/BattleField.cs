@@ -614,7 +614,7 @@ public class BattleField : BaseScript
     {
         if (UnityEngine.Random.value < 0.05f)
         {
-            GameObject nyanShip = Instantiate(Resources.Load<GameObject>("Prefabs/Spaceships/NyanShip")) as GameObject;
+            Instantiate(Resources.Load<GameObject>("Prefabs/Spaceships/NyanShip"));
             return;
         }
         if (NbSpecialShip() == 0)

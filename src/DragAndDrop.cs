@@ -54,7 +54,7 @@ public class DragAndDrop : BaseScript
         colladerTouch = collider2D;
       }
     }
-    if (colladerTouch == null || !(this.collider2D == colladerTouch) || !this.collider2D.OverlapPoint(action.Position))
+    if (colladerTouch == null || this.collider2D != colladerTouch || !this.collider2D.OverlapPoint(action.Position))
       return;
     this.m_IsDragging = true;
     this.m_OldParent = this.transform.parent;

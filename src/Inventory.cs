@@ -231,7 +231,7 @@ public class Inventory : BaseScript
 		if(!m_IsDragInventory || action.Action != InputManager.Action.MOUSE_LEFT){ return; }
 		
 		action.Invalidate();
-		Vector2 newPos = (action.Position-m_InitialPosDrag);
+		Vector2 newPos = action.Position-m_InitialPosDrag;
 		
 		m_DecalSlide += newPos.x;
 		m_InitialPosDrag = action.Position;
